@@ -61,7 +61,7 @@ public class UiSkinItem : MonoBehaviour
             }
             HoleDataMgr.UserData.CurCoin -= int.Parse(ConfigMgr.SkinConfig[id.ToString()][4]);
             EventControl.Dispatch(this, "CoinUpdate");
-            HoleDataMgr.UserData.UpdateSkin(id);
+            HoleDataMgr.UserData.UpdateSkin(id, true);
             SceneMgr.Instance.Record();
             Btn_buySkin.gameObject.SetActive(false);
             Defalut1.SetActive(false);

@@ -11,6 +11,12 @@ namespace BlackHole
 
     public class GameStart : MonoBehaviour
     {
+        [RuntimeInitializeOnLoadMethod]
+        private static void Boot()
+        {
+            new GameObject("GameStart").AddComponent<GameStart>();
+        }
+
         private void Awake()
         {
             MultiLanguageMgr.Init("Excel/language");
