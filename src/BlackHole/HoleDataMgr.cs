@@ -116,8 +116,46 @@ namespace BlackHole
 	        }
         }
 
+        /// <summary>
+        /// Unlocks each skin whose record target (SkinConfig column 8) the player's record has
+        /// reached, saves, and shows the unlock tip.
+        /// </summary>
         public static void UnLockNewSkinAndNotice()
         {
+            for (int i = 0; i < ConfigMgr.SkinConfig.Count; i++)
+            {
+                string[] row = ConfigMgr.SkinConfig[i.ToString()];
+                int skinId = int.Parse(row[0]);
+                if (row[8] != string.Empty && !UserData.IsGetSkin(skinId) && GetRecord(skinId) >= int.Parse(row[8]))
+                {
+                    UserData.UpdateSkin(skinId, true);
+                    PlayerPrefs.SetString("HoleUserData", JsonUtility.ToJson(UserData));
+                    EventControl.Dispatch(UnitySingleton<SoulEngine.UI.UiManager>.Instance, "Skin_Unlock", skinId);
+                }
+            }
+        }
+
+        private static int GetRecord(int skinId)
+        {
+            switch (skinId)
+            {
+                case 8:
+                    return UserData.LoignCount;
+                case 9:
+                case 10:
+                    return UserData.Level;
+                case 12:
+                    return UserData.EateLouMaxCount;
+                case 13:
+                    return UserData.EateCarMaxCount;
+                case 14:
+                    return UserData.EatePeopleMaxCount;
+                case 15:
+                    return UserData.EatePoliceMaxCount;
+                case 16:
+                    return UserData.KillMaxCount;
+            }
+            return 0;
         }
 
 		public static bool IsUnlock(int skinId)

@@ -40,6 +40,14 @@ namespace BlackHole
     
         public void InitHoleSkin(bool isTryUsingSkin = false)
         {
+            int skinId = isTryUsingSkin ? CommonData.TryUsingSkinId : HoleDataMgr.UserData.CurSkin;
+            if (Skin != null)
+            {
+                Destroy(Skin.gameObject);
+            }
+            GameObject hole = UnityExtend.CreateLocalChild(UiMenuPanel.ScenesController.gameObject, GetHolePrefab(skinId));
+            Skin = hole.AddComponent<HoleSkin>();
+            Skin.Change(skinId);
         }
         
         private static GameObject GetHolePrefab(int index)
