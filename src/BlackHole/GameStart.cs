@@ -27,6 +27,7 @@ namespace BlackHole
             UnitySingleton<UiManager>.Instance.Init();
             UiManager.SetSize(new Vector2(720f, 1280f));
             UnitySingleton<SceneMgr>.Instance.Init();
+            UISettingPanel.SetGraphicLevel(HoleDataMgr.UserData.setting.GraphicLevel);
             Singleton<AdsManager>.Instance.GetAdsType();
             Singleton<SDKManager>.Instance.GetUserId();
             // Replays a saved non-empty lastOperate as an SDK event.

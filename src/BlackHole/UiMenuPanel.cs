@@ -343,6 +343,7 @@ namespace BlackHole
             if (state)
             {
                 STabButtonGroup.SetGroupToNormal(100);
+                Mediator.InitHoleSkin();
             }
            
         }

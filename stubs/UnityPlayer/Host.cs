@@ -82,10 +82,14 @@ namespace UnityPlayer
 
         private static string Click(string name)
         {
-            Component target = Find<Selectable>(name, s => s.enabled && (s is Button || s is Toggle));
+            Selectable target = Find<Selectable>(name, IsPressable);
             if (target == null)
             {
                 return "no button " + name + "\n";
+            }
+            if (!target.enabled)
+            {
+                return "button " + name + " is disabled\n";
             }
             if (target is Toggle)
             {
@@ -125,6 +129,12 @@ namespace UnityPlayer
                 pick = int.Parse(name.Substring(hash + 1));
                 name = name.Substring(0, hash);
             }
+            List<T> found = FindAll(name, usable);
+            return pick >= 1 && pick <= found.Count ? found[pick - 1] : null;
+        }
+
+        private static List<T> FindAll<T>(string name, Func<T, bool> usable) where T : Component
+        {
             List<T> found = new List<T>();
             foreach (GameObject root in Engine.Roots)
             {
@@ -136,7 +146,12 @@ namespace UnityPlayer
                     }
                 }
             }
-            return pick <= found.Count ? found[pick - 1] : null;
+            return found;
+        }
+
+        private static bool IsPressable(Selectable selectable)
+        {
+            return selectable is Button || selectable is Toggle;
         }
 
         private static string PathOf(Transform tr)
@@ -150,6 +165,7 @@ namespace UnityPlayer
         /// </summary>
         private static string Screen()
         {
+            _seen.Clear();
             List<KeyValuePair<string, StringBuilder>> panels = new List<KeyValuePair<string, StringBuilder>>();
             foreach (GameObject root in Engine.Roots)
             {
@@ -187,6 +203,23 @@ namespace UnityPlayer
             }
         }
 
+        private static readonly Dictionary<string, int> _seen = new Dictionary<string, int>();
+
+        /// <summary>
+        /// A button's name as click takes it: with "#N" when several active buttons share it.
+        /// </summary>
+        private static string ButtonName(Transform tr)
+        {
+            if (FindAll<Selectable>(tr.name, IsPressable).Count <= 1)
+            {
+                return tr.name;
+            }
+            int seen;
+            _seen.TryGetValue(tr.name, out seen);
+            _seen[tr.name] = seen + 1;
+            return tr.name + "#" + (seen + 1);
+        }
+
         private static void Describe(Transform tr, StringBuilder sb)
         {
             Text text = tr.GetComponent<Text>();
@@ -204,15 +237,24 @@ namespace UnityPlayer
             {
                 sb.Append("  ").Append(tr.name).Append(": ").Append(Mathf.RoundToInt(image.fillAmount * 100)).Append("%\n");
             }
+            if (image != null && image.sprite != null && !string.IsNullOrEmpty(image.sprite.name))
+            {
+                sb.Append("  ").Append(tr.name).Append(": ").Append(image.sprite.name).Append('\n');
+            }
+            BlackHole.HoleSkin hole = tr.GetComponent<BlackHole.HoleSkin>();
+            if (hole != null)
+            {
+                sb.Append("  hole: skin ").Append(hole.SkinId).Append('\n');
+            }
             Toggle toggle = tr.GetComponent<Toggle>();
             if (toggle != null)
             {
-                sb.Append("  [").Append(tr.name).Append("] ").Append(toggle.isOn ? "on" : "off").Append('\n');
+                sb.Append("  [").Append(ButtonName(tr)).Append("] ").Append(toggle.isOn ? "on" : "off").Append('\n');
             }
             Button button = tr.GetComponent<Button>();
             if (button != null)
             {
-                sb.Append("  [").Append(tr.name).Append(button.enabled ? "]\n" : "] (disabled)\n");
+                sb.Append("  [").Append(ButtonName(tr)).Append(button.enabled ? "]\n" : "] (disabled)\n");
             }
         }
     }

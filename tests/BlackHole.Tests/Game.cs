@@ -12,16 +12,23 @@ namespace BlackHole.Tests
     {
         private readonly Context _context = new Context();
         private readonly MethodInfo _execute;
+        private readonly TextWriter _error = Console.Error;
+        private readonly StringWriter _log = new StringWriter();
         public readonly string PrefsFile;
 
         /// <summary>
-        /// Starts the game with the saved progress of prefsFile (a new, empty store when null).
+        /// Starts the game with the saved progress of prefsFile (a new, empty store when null), on
+        /// the desktop or, with android, as on an Android device (whose SDK answers no ads).
         /// </summary>
-        public Game(string prefsFile = null)
+        public Game(string prefsFile = null, bool android = false)
         {
             PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "blackhole-test-" + Guid.NewGuid() + ".json");
-            Type engine = _context.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityStandIn.Engine");
-            engine.GetMethod("Reset").Invoke(null, new object[] { PrefsFile });
+            Console.SetError(_log);
+            GetType("UnityStandIn.Engine").GetMethod("Reset").Invoke(null, new object[] { PrefsFile });
+            if (android)
+            {
+                GetType("UnityStandIn.Services").GetProperty("Platform").SetValue(null, Enum.Parse(GetType("UnityEngine.RuntimePlatform"), "Android"));
+            }
             Type host = _context.LoadFromAssemblyName(new AssemblyName("UnityPlayer")).GetType("UnityPlayer.Host");
             host.GetMethod("Start").Invoke(null, null);
             _execute = host.GetMethod("Execute");
@@ -54,23 +61,55 @@ namespace BlackHole.Tests
         }
 
         /// <summary>
-        /// A static field or property of a game type, e.g. ("BlackHole.CommonData", "GameMode").
+        /// What the game and the SDK stand-ins logged so far.
+        /// </summary>
+        public string Log
+        {
+            get { return _log.ToString(); }
+        }
+
+        /// <summary>
+        /// A static field, property or method without arguments, e.g. ("BlackHole.CommonData", "GameMode").
         /// </summary>
         public dynamic Static(string typeName, string member)
         {
-            Type type = _context.LoadFromAssemblyName(new AssemblyName("BlackHole")).GetType(typeName, true);
-            FieldInfo field = type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
-            return field != null ? field.GetValue(null) : type.GetProperty(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Type type = GetType(typeName);
+            BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+            FieldInfo field = type.GetField(member, flags);
+            PropertyInfo property = type.GetProperty(member, flags);
+            return field != null ? field.GetValue(null) : property != null ? property.GetValue(null) : type.GetMethod(member, flags, Type.EmptyTypes).Invoke(null, null);
         }
 
         public void SetStatic(string typeName, string member, object value)
         {
-            Type type = _context.LoadFromAssemblyName(new AssemblyName("BlackHole")).GetType(typeName, true);
-            type.GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+            GetType(typeName).GetField(member, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+        }
+
+        /// <summary>
+        /// The live component of a type, as UnityEngine.Object.FindObjectOfType finds it.
+        /// </summary>
+        public dynamic Find(string typeName)
+        {
+            MethodInfo find = GetType("UnityEngine.Object").GetMethod("FindObjectOfType", Type.EmptyTypes);
+            return find.MakeGenericMethod(GetType(typeName)).Invoke(null, null);
+        }
+
+        private Type GetType(string typeName)
+        {
+            foreach (string assembly in new[] { "BlackHole", "UnityEngine", "UnityPlayer" })
+            {
+                Type type = _context.LoadFromAssemblyName(new AssemblyName(assembly)).GetType(typeName);
+                if (type != null)
+                {
+                    return type;
+                }
+            }
+            throw new ArgumentException(typeName);
         }
 
         public void Dispose()
         {
+            Console.SetError(_error);
             _context.Unload();
         }
 
