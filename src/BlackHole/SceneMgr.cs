@@ -107,7 +107,7 @@ namespace BlackHole
 			Transform trNode = this.SceneTools.transform.GetChildByName("GenerateNodes");
 			Vector3 pos = trNode.GetChild(UnityEngine.Random.Range(0, trNode.childCount)).position;
 			// 加载一个玩家
-			Player = PlayerPool.LoadPlayer<Player>(LayerMgr.Player, HoleDataMgr.UserData.CurSkin);
+			Player = PlayerPool.LoadPlayer<Player>(LayerMgr.Player, CommonData.IsTryUsingSkin ? CommonData.TryUsingSkinId : HoleDataMgr.UserData.CurSkin);
 			Player.gameObject.name = "Player";
 			Player.transform.position = this.SceneTools.GetCreatePosition(pos).position;
 			//是否继承关卡分数和黑洞等级

@@ -102,6 +102,7 @@ namespace BlackHole
         private void MapClick(string key)
         {
             int level = int.Parse(key);
+            if (Mediator.TryUsingLockSkin(level)) return;
             ChooseLevel(level);
         }
 
@@ -229,6 +230,7 @@ namespace BlackHole
             UnitySingleton<SceneMgr>.Instance.ResetScene();
             Mediator.InitHoleSkin();
             ScenesController.Show();
+            Mediator.TryPlayLockMap();
             
             IsExistNewSkin();
             ChooseModel();

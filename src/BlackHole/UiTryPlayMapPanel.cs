@@ -36,6 +36,7 @@ namespace BlackHole
 
         public void ShowTryPlayMap(int mapid)
         {
+            mapId = mapid;
             Tr_TryMap.HideAllChild();
             Transform Trmap = Tr_TryMap.Find(mapid.ToString());
             Debug.Log(mapid.ToString() + "  === ShowTryPlayMap");

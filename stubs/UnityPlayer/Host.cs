@@ -171,6 +171,16 @@ namespace UnityPlayer
             {
                 Walk(root.transform, null, panels);
             }
+            StringBuilder world = new StringBuilder();
+            foreach (BlackHole.BasePlayer hole in BlackHole.PlayerPool.GetPlayers())
+            {
+                if (hole != null && hole.gameObject.activeInHierarchy)
+                {
+                    Vector3 at = hole.transform.position;
+                    world.Append(string.Format(CultureInfo.InvariantCulture, "  {0} {1}: level {2}, score {3}, at {4:0},{5:0}, skin {6}{7}{8}\n", hole.name, hole.PlayerName, hole.HoleLevel, hole.Score, at.x, at.z, hole.Skin.SkinId, hole.IsTrail ? ", trail" : string.Empty, hole.IsDead ? ", swallowed" : string.Empty));
+                }
+            }
+            panels.Add(new KeyValuePair<string, StringBuilder>("holes", world));
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, StringBuilder> panel in panels)
             {

@@ -94,6 +94,14 @@ namespace BlackHole.Tests
             return find.MakeGenericMethod(GetType(typeName)).Invoke(null, null);
         }
 
+        /// <summary>
+        /// A UnityEngine.Vector3 of this game's engine.
+        /// </summary>
+        public object Vector3(float x, float y, float z)
+        {
+            return Activator.CreateInstance(GetType("UnityEngine.Vector3"), x, y, z);
+        }
+
         private Type GetType(string typeName)
         {
             foreach (string assembly in new[] { "BlackHole", "UnityEngine", "UnityPlayer" })
