@@ -14,15 +14,15 @@ namespace BlackHole
         public GameObject SkinObj;
         public Image CurExpImage;
 
-        private void Awake()
-        {
-            SkinObj = transform.GetChildByName("Skin").gameObject;
-            CurExpImage = transform.GetChildByName("CurExp").GetComponent<Image>();
-        }
-
+        /// <summary>
+        /// Also finds the parts, so it works on a hole made under an inactive parent (the menu's
+        /// preview hole while a round is on).
+        /// </summary>
         public void Change(int skinId)
         {
             SkinId = skinId;
+            SkinObj = transform.GetChildByName("Skin").gameObject;
+            CurExpImage = transform.GetChildByName("CurExp").GetComponent<Image>();
             Color color = KengineExtension.ConvertToColor(ConfigMgr.SkinConfig[skinId.ToString()][2]);
             SkinObj.GetComponent<Renderer>().material.color = color;
             CurExpImage.color = color;

@@ -97,7 +97,7 @@ namespace BlackHole.Tests
         /// <summary>
         /// A UnityEngine.Vector3 of this game's engine.
         /// </summary>
-        public object Vector3(float x, float y, float z)
+        public dynamic Vector3(float x, float y, float z)
         {
             return Activator.CreateInstance(GetType("UnityEngine.Vector3"), x, y, z);
         }

@@ -68,5 +68,194 @@ namespace BlackHole.Tests
                 Assert.Contains("LabScore: 1 - " + player.Score + " pts  Player", game.Screen());
             }
         }
+
+        [Fact]
+        public void ABiggerHoleSwallowsASmallerOneThatComesBack()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("click City", "wait 5.5");
+                dynamic player = game.Find("BlackHole.Player");
+                dynamic robot = game.Static("BlackHole.PlayerPool", "GetFirstRobot");
+                player.SetHole(5);
+                player.transform.position = robot.transform.position;
+                game.Do("wait 0.1");
+                Assert.True((bool)robot.IsDead);
+                string screen = game.Screen();
+                Assert.Contains("Lab_KillPlayerTips: Kill! +10", screen);
+                Assert.Contains("Lab_KillCount: Kills:1", screen);
+                game.Do("wait 5");
+                Assert.False((bool)robot.IsDead);
+                robot.SetHole(10);
+                robot.transform.position = player.transform.position;
+                game.Do("wait 0.1");
+                Assert.True((bool)player.IsDead);
+                Assert.Contains("KilledLabel: You were eaten by <color=#" + robot.HoleColor + "><size=48>" + robot.PlayerName + "</size></color>!", game.Screen());
+                game.Do("wait 5");
+                Assert.False((bool)player.IsDead);
+                Assert.DoesNotContain("KilledLabel", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void AClassicRoundLastsTwoMinutesAndEndsWithTheResults()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("click City", "wait 5.5");
+                Assert.Contains("Lab_DownTime: <size=50>02:00</size>", game.Screen());
+                game.Do("wait 60");
+                Assert.Contains("RestTimeTipsLabel: 60 seconds left", game.Screen());
+                game.Do("wait 50");
+                Assert.Contains("Lab_RestTimeTips: 10", game.Screen());
+                game.Do("wait 10");
+                string screen = game.Screen();
+                Assert.Contains("== UiSettlementPanel\n  Lab_Title: Try again", screen);
+                Assert.Contains("LabName: Player\n  LabScore: 0", screen);
+                Assert.Contains("Lab_Xing: +1 stars\n  Lab_Glod: +10 coins", screen);
+                Assert.Equal(10, (int)game.Data.CurCoin);
+                Assert.Equal(1, (int)game.Data.CurExp);
+                Assert.Equal(1, (int)game.Data.PlayGameCount);
+                Assert.Equal(7, (int)game.Data.LastRank);
+                game.Do("click Btn_LookAt", "click Btn_LookAt");
+                Assert.Equal(20, (int)game.Data.CurCoin);
+                game.Do("wait 1.5", "click Btn_Continue", "wait 10.5");
+                screen = game.Screen();
+                Assert.DoesNotContain("UiSettlementPanel", screen);
+                Assert.Contains("Lab_Coin: 20", screen);
+                Assert.Contains("Img_Exp: 5%", screen);
+            }
+        }
+
+        [Fact]
+        public void TheClassicWinnerKeepsTheBestScoreAndAWinStreak()
+        {
+            using (Game game = new Game())
+            {
+                game.Data.WinCount = 1;
+                game.Do("click City", "wait 6");
+                game.Find("BlackHole.Player").Score = 500;
+                game.Do("wait 120");
+                string screen = game.Screen();
+                Assert.Contains("Lab_Title: Champion!", screen);
+                Assert.Contains("Lab_Xing: +20 stars\n  Lab_Glod: +100 coins", screen);
+                Assert.Equal(2, (int)game.Data.WinCount);
+                Assert.Equal(500, (int)game.Data.GetMaxScore(0));
+                Assert.Contains("score_300", game.Log);
+            }
+        }
+
+        [Fact]
+        public void InSurvivalSwallowedHolesLeaveAndTheSwallowedPlayerEndsTheRound()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("click Btn_Mode", "click Btn_Tr_2", "click City", "wait 5.5");
+                Assert.Contains("Lab_DownTime: <size=36>Survivors:19</size>", game.Screen());
+                dynamic player = game.Find("BlackHole.Player");
+                dynamic robot = game.Static("BlackHole.PlayerPool", "GetFirstRobot");
+                player.SetHole(5);
+                player.transform.position = robot.transform.position;
+                game.Do("wait 0.1");
+                Assert.False((bool)robot.gameObject.activeInHierarchy);
+                Assert.Contains("Survivors:18", game.Screen());
+                dynamic eater = LiveRobot(game);
+                eater.Score = 100;
+                eater.SetHole(10);
+                eater.transform.position = player.transform.position;
+                game.Do("wait 0.1");
+                string screen = game.Screen();
+                Assert.Contains("== UiSurvivalSettlementPanel\n  Lab_Title: You were eliminated", screen);
+                Assert.Contains("Lab_BeEat: You were eaten by <color=#" + eater.HoleColor + "><size=60>" + eater.PlayerName + "</size></color>!", screen);
+                Assert.Contains("Lab_Rank: 2\n", screen);
+                Assert.Equal(60, (int)game.Data.CurCoin);
+            }
+        }
+
+        [Fact]
+        public void SurvivalEndsFifteenSecondsAfterAHoleReachesLevelTwenty()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("click Btn_Mode", "click Btn_Tr_2", "click City", "wait 5.5");
+                LiveRobot(game).HoleLevel = 20;
+                game.Do("wait 14");
+                Assert.DoesNotContain("UiSurvivalSettlementPanel", game.Screen());
+                Assert.Contains("Lab_RestTimeTips: 2", game.Screen());
+                game.Do("wait 2");
+                Assert.Contains("UiSurvivalSettlementPanel", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void TheLastHoleInSurvivalWins()
+        {
+            using (Game game = new Game())
+            {
+                game.Do("click Btn_Mode", "click Btn_Tr_2", "click City", "wait 5.5");
+                dynamic player = game.Find("BlackHole.Player");
+                player.SetHole(20);
+                for (dynamic robot = LiveRobot(game); robot != null; robot = LiveRobot(game))
+                {
+                    player.transform.position = robot.transform.position;
+                    game.Do("wait 0.05");
+                }
+                string screen = game.Screen();
+                Assert.Contains("Lab_Title: Last hole standing!", screen);
+                Assert.Contains("Lab_Rank: 1\n", screen);
+                Assert.Equal(1, (int)game.Data.WinCount);
+            }
+        }
+
+        [Fact]
+        public void TheRobotsDifficultyFollowsEachRound()
+        {
+            using (Game game = new Game())
+            {
+                game.Data.StartOdds = 0;
+                game.Do("click City", "wait 126");
+                Assert.StartsWith("200", (string)game.Static("BlackHole.CommonData", "AiFlag"));
+                game.Data.StartOdds = 100;
+                game.Do("wait 1.5", "click Btn_Continue", "wait 10.5", "click City", "click Btn_Close", "wait 126");
+                Assert.StartsWith("100", (string)game.Static("BlackHole.CommonData", "AiFlag"));
+            }
+        }
+
+        [Theory]
+        [InlineData("City", 124.5f, 124.5f)]
+        [InlineData("Jurassic", 165f, 165f)]
+        [InlineData("Changan", 114f, 114f)]
+        [InlineData("Christmas", 120f, 165f)]
+        [InlineData("Candyworld", 130f, 130f)]
+        [InlineData("Haidao", 206f, 0f)]
+        public void EachMapPlaysWithinItsOwnBounds(string map, float boundX, float boundZ)
+        {
+            using (Game game = new Game())
+            {
+                for (int i = 1; i < 6; i++)
+                {
+                    game.Data.AddCity(i, true);
+                }
+                game.Do("click " + map, "wait 5.5");
+                Assert.Equal(map, (string)game.Static("BlackHole.CommonData", "SceneName"));
+                dynamic player = game.Find("BlackHole.Player");
+                player.transform.position = game.Vector3(500, 0, map == "Haidao" ? 0 : 500);
+                game.Do("wait 0.1");
+                Assert.InRange((float)player.transform.position.x, boundX - 2f, boundX);
+                Assert.InRange((float)player.transform.position.z, boundZ - 2f, boundZ);
+            }
+        }
+
+        private static dynamic LiveRobot(Game game)
+        {
+            foreach (dynamic hole in game.Static("BlackHole.PlayerPool", "GetPlayers"))
+            {
+                if (hole.name.StartsWith("Robot") && hole.gameObject.activeInHierarchy)
+                {
+                    return hole;
+                }
+            }
+            return null;
+        }
     }
 }
