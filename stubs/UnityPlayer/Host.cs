@@ -180,6 +180,13 @@ namespace UnityPlayer
                     world.Append(string.Format(CultureInfo.InvariantCulture, "  {0} {1}: level {2}, score {3}, at {4:0},{5:0}, skin {6}{7}{8}\n", hole.name, hole.PlayerName, hole.HoleLevel, hole.Score, at.x, at.z, hole.Skin.SkinId, hole.IsTrail ? ", trail" : string.Empty, hole.IsDead ? ", swallowed" : string.Empty));
                 }
             }
+            BlackHole.Player player = UnityEngine.Object.FindObjectOfType<BlackHole.Player>();
+            Transform food = player == null ? null : player.ChaseBuildings.Where(b => b != null && b.gameObject.activeInHierarchy)
+                .OrderBy(b => Vector3.Distance(b.position, player.transform.position)).FirstOrDefault();
+            if (food != null)
+            {
+                world.Append(string.Format(CultureInfo.InvariantCulture, "  nearest that fits the player: {0} at {1:0},{2:0}\n", food.name, food.position.x, food.position.z));
+            }
             panels.Add(new KeyValuePair<string, StringBuilder>("holes", world));
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, StringBuilder> panel in panels)

@@ -246,6 +246,52 @@ namespace BlackHole.Tests
             }
         }
 
+        [Fact]
+        public void EverySecondRoundALockedMapIsOfferedForATrial()
+        {
+            using (Game game = new Game())
+            {
+                game.SetStatic("BlackHole.CommonData", "PlayMapGameCount", 1);
+                game.Do("click City", "wait 126", "wait 1.5", "click Btn_Continue", "wait 10.5");
+                Assert.Contains("== UiTryPlayMapPanel", game.Screen());
+                int mapId = game.Find("BlackHole.UiTryPlayMapPanel").mapId;
+                game.Do("click Btn_Unlock", "wait 5.5");
+                Assert.Equal((string)game.Static("BlackHole.ConfigMgr", "ScenesConfig")[mapId.ToString()][1], (string)game.Static("BlackHole.CommonData", "SceneName"));
+                Assert.False((bool)game.Data.IsBuyCity(mapId));
+                game.Find("BlackHole.Player").Score = 50;
+                game.Do("wait 121");
+                Assert.Equal(0, (int)game.Data.GetMaxScore(mapId));
+            }
+        }
+
+        [Fact]
+        public void EveryThirdRoundALockedSkinIsOfferedForATrial()
+        {
+            using (Game game = new Game())
+            {
+                game.SetStatic("BlackHole.CommonData", "PlaySkinGameCount", 3);
+                game.Do("click City");
+                Assert.Contains("== UiGiftSkinPanel", game.Screen());
+                game.Do("click Btn_Unlock", "wait 5.5");
+                int skinId = game.Static("BlackHole.CommonData", "TryUsingSkinId");
+                Assert.True(skinId >= 6);
+                Assert.False((bool)game.Data.IsGetSkin(skinId));
+                Assert.Matches("Player Player: level 1, score 0, at -?[0-9]+,-?[0-9]+, skin " + skinId + "\\b", game.Screen());
+            }
+        }
+
+        [Fact]
+        public void AdsPlayFromTheThirdRound()
+        {
+            using (Game game = new Game())
+            {
+                game.Data.PlayGameCount = 3;
+                game.Do("click City", "click Btn_Close", "wait 126", "wait 1.5", "click Btn_Continue", "wait 10.5");
+                Assert.Contains("show ads holebanner", game.Log);
+                Assert.Contains("show ads shipinchaping", game.Log);
+            }
+        }
+
         private static dynamic LiveRobot(Game game)
         {
             foreach (dynamic hole in game.Static("BlackHole.PlayerPool", "GetPlayers"))
