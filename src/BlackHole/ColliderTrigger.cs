@@ -1,11 +1,12 @@
 /*
  * The swallowing trigger under a hole. A building that touches it and fits (its smaller side no
- * wider than the hole) is marked with the hole's layer and let fall; BaseBuilding scores it once it
- * has fallen out of sight.
+ * wider than the hole) is marked with the hole's layer and let fall, its path (a ship's or a
+ * dinosaur's) paused; BaseBuilding scores it once it has fallen out of sight.
  */
 namespace BlackHole
 {
     using System;
+    using DG.Tweening;
     using UnityEngine;
 
     public class ColliderTrigger : MonoBehaviour
@@ -47,6 +48,11 @@ namespace BlackHole
             }
             building.Set(_onEat, _owner.gameObject.layer);
             body.isKinematic = false;
+            DOTweenPath path = building.GetComponent<DOTweenPath>();
+            if (path != null)
+            {
+                path.DOPause();
+            }
         }
     }
 }

@@ -102,6 +102,24 @@ namespace BlackHole.Tests
             return Activator.CreateInstance(GetType("UnityEngine.Vector3"), x, y, z);
         }
 
+        /// <summary>
+        /// A new GameObject, or with componentType the component added to a new one.
+        /// </summary>
+        public dynamic NewObject(string name, string componentType = null)
+        {
+            object go = Activator.CreateInstance(GetType("UnityEngine.GameObject"), name);
+            return componentType == null ? go : go.GetType().GetMethod("AddComponent").MakeGenericMethod(GetType(componentType)).Invoke(go, null);
+        }
+
+        /// <summary>
+        /// How many components of the named type the object and its children hold.
+        /// </summary>
+        public int Count(object component, string componentType)
+        {
+            MethodInfo find = component.GetType().GetMethod("GetComponentsInChildren").MakeGenericMethod(GetType(componentType));
+            return ((Array)find.Invoke(component, new object[] { true })).Length;
+        }
+
         private Type GetType(string typeName)
         {
             foreach (string assembly in new[] { "BlackHole", "UnityEngine", "UnityPlayer" })
