@@ -185,9 +185,25 @@ namespace UnityPlayer
                 .OrderBy(b => Vector3.Distance(b.position, player.transform.position)).FirstOrDefault();
             if (food != null)
             {
-                world.Append(string.Format(CultureInfo.InvariantCulture, "  nearest that fits the player: {0} at {1:0},{2:0}\n", food.name, food.position.x, food.position.z));
+                world.Append(string.Format(CultureInfo.InvariantCulture, "  nearest that fits the player: {0} {1} at {2:0},{3:0}\n", BlackHole.ConfigMgr.ScoreConfig[food.name.Substring(0, 4)][1], food.name, food.position.x, food.position.z));
             }
             panels.Add(new KeyValuePair<string, StringBuilder>("holes", world));
+            StringBuilder actors = new StringBuilder();
+            foreach (GameObject root in Engine.Roots)
+            {
+                foreach (BlackHole.BaseBuilding actor in root.GetComponentsInChildren<BlackHole.BaseBuilding>())
+                {
+                    BlackHole.PersonActor person = actor.GetComponent<BlackHole.PersonActor>();
+                    string doing = person != null ? person.CurrentAnim : actor.GetComponent<BlackHole.CarActor>() != null ? "Drive"
+                        : actor.GetComponent<ShipTrigger>() != null ? "Sail" : actor.GetComponent<BlackHole.DinosaurTrigger>() != null ? "Roam" : null;
+                    if (doing != null)
+                    {
+                        Vector3 at = actor.transform.position;
+                        actors.Append(string.Format(CultureInfo.InvariantCulture, "  {0} {1}: {2} at {3:0},{4:0}\n", BlackHole.ConfigMgr.ScoreConfig[actor.Key][1], actor.name, doing, at.x, at.z));
+                    }
+                }
+            }
+            panels.Add(new KeyValuePair<string, StringBuilder>("moving things", actors));
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, StringBuilder> panel in panels)
             {
