@@ -11,11 +11,12 @@ namespace BlackHole
         public Transform Target;
         public Vector3 Offset = new Vector3(0, 40, -30);
         public bool IsGrey;
-        public bool IsPlaying;
 
+        /// <summary>
+        /// A round starts in colour.
+        /// </summary>
         public void PlaySetting()
         {
-            IsPlaying = true;
             IsGrey = false;
         }
 

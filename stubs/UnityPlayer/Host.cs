@@ -180,6 +180,11 @@ namespace UnityPlayer
                     world.Append(string.Format(CultureInfo.InvariantCulture, "  {0} {1}: level {2}, score {3}, at {4:0},{5:0}, skin {6}{7}{8}\n", hole.name, hole.PlayerName, hole.HoleLevel, hole.Score, at.x, at.z, hole.Skin.SkinId, hole.IsTrail ? ", trail" : string.Empty, hole.IsDead ? ", swallowed" : string.Empty));
                 }
             }
+            BlackHole.FollowCamera view = UnityEngine.Object.FindObjectOfType<BlackHole.FollowCamera>();
+            if (view != null && view.IsGrey)
+            {
+                world.Append("  the view is grey\n");
+            }
             BlackHole.Player player = UnityEngine.Object.FindObjectOfType<BlackHole.Player>();
             Transform food = player == null ? null : player.ChaseBuildings.Where(b => b != null && b.gameObject.activeInHierarchy)
                 .OrderBy(b => Vector3.Distance(b.position, player.transform.position)).FirstOrDefault();

@@ -91,9 +91,11 @@ namespace BlackHole.Tests
                 game.Do("wait 0.1");
                 Assert.True((bool)player.IsDead);
                 Assert.Contains("KilledLabel: You were eaten by <color=#" + robot.HoleColor + "><size=48>" + robot.PlayerName + "</size></color>!", game.Screen());
+                Assert.Contains("the view is grey", game.Screen());
                 game.Do("wait 5");
                 Assert.False((bool)player.IsDead);
                 Assert.DoesNotContain("KilledLabel", game.Screen());
+                Assert.DoesNotContain("the view is grey", game.Screen());
             }
         }
 
