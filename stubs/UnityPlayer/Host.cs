@@ -28,6 +28,18 @@ namespace UnityPlayer
 
         public static string Execute(string line)
         {
+            try
+            {
+                return Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                return "cannot read: " + line + "\n";
+            }
+        }
+
+        private static string Run(string line)
+        {
             string[] words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
             {
