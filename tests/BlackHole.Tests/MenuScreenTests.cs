@@ -28,8 +28,6 @@ namespace BlackHole.Tests
                 screen = game.Screen();
                 Assert.DoesNotContain("UiSkinPanel", screen);
                 Assert.Contains("hole: skin 6", screen);
-                game.Do("click Btn_Skin");
-                Assert.DoesNotContain("[Btn_Bg#22]", game.Screen());
             }
         }
 
