@@ -27,6 +27,16 @@ namespace BlackHole.Tests
                 Assert.False((bool)person.gameObject.activeInHierarchy);
                 Assert.Equal(1, (int)player.BaseInfo.PeopleCount);
                 Assert.Equal(0, (int)player.BaseInfo.PoliceCount);
+                Assert.Equal(1, (int)game.Data.EatePeopleMaxCount);
+                dynamic police = null;
+                foreach (dynamic candidate in player.ChaseBuildings)
+                {
+                    police = candidate.name == "1008" && candidate.gameObject.activeInHierarchy ? candidate : police;
+                }
+                player.transform.position = police.position;
+                game.Do("wait 3");
+                Assert.Equal(2, (int)player.BaseInfo.PeopleCount);
+                Assert.Equal(1, (int)player.BaseInfo.PoliceCount);
             }
         }
 
@@ -45,6 +55,7 @@ namespace BlackHole.Tests
                 game.Do("wait 3");
                 Assert.False((bool)car.gameObject.activeInHierarchy);
                 Assert.Equal(1, (int)player.BaseInfo.CarCount);
+                Assert.Equal(1, (int)game.Data.EateCarMaxCount);
             }
         }
 

@@ -8,9 +8,17 @@ namespace BlackHole.Tests
         [Fact]
         public void SkinsAreBoughtWithCoinsAndWorn()
         {
+            string prefs;
             using (Game game = new Game())
             {
+                prefs = game.PrefsFile;
+                Assert.DoesNotContain("Img_SkinTag: New", game.Screen());
                 game.Data.CurCoin = 350;
+                game.Do("wait 1");
+            }
+            using (Game game = new Game(prefs))
+            {
+                Assert.Contains("Img_SkinTag: New", game.Screen());
                 game.Do("click Btn_Skin");
                 string screen = game.Screen();
                 Assert.Contains("[Btn_Bg#21]", screen);
@@ -21,12 +29,13 @@ namespace BlackHole.Tests
                 Assert.Equal(50, (int)game.Data.CurCoin);
                 Assert.True((bool)game.Data.IsGetSkin(6));
                 screen = game.Screen();
-                Assert.Contains("== UiSkinUnlockTipsPanel", screen);
+                Assert.Contains("== UiSkinUnlockTipsPanel\n  Image_Skin: Skin6", screen);
                 Assert.Contains("Lab_Coin: 50", screen);
                 game.Do("click Btn_Bg#7", "click Btn_Close");
                 Assert.Equal(6, (int)game.Data.CurSkin);
                 screen = game.Screen();
                 Assert.DoesNotContain("UiSkinPanel", screen);
+                Assert.DoesNotContain("Img_SkinTag: New", screen);
                 Assert.Contains("hole: skin 6", screen);
             }
         }
@@ -57,6 +66,7 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_GraphicLevel: Low quality", game.Screen());
                 Assert.Equal(0, (int)game.Data.setting.ShockOpen);
                 Assert.Equal(1, (int)game.Static("UnityEngine.QualitySettings", "GetQualityLevel"));
+                Assert.Equal("None", game.Find("UnityEngine.Light").shadows.ToString());
                 Assert.Contains("resetPay order:123", game.Log);
             }
             using (Game game = new Game(prefs))
