@@ -53,6 +53,8 @@ public class ShipTrigger : MonoBehaviour
         isMoving = true;
         transform.localRotation = Quaternion.Euler(new Vector3(0f, transform.localEulerAngles.y, 0f));
         gameObject.SetActive(true);
+        GetComponent<BaseBuilding>().IsEated = false;
+        GetComponent<Rigidbody>().isKinematic = true;
         path.DORestart();
     }
 }

@@ -87,6 +87,8 @@ namespace BlackHole
                         if (item.HoleRadius > HoleRadius)
                         {
                             IsKilled(item);
+                            item.BaseInfo.KillCount++;
+                            HoleDataMgr.UnLockNewSkinAndNotice();
                         }
                         else
                         {

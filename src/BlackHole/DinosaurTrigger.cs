@@ -1,6 +1,6 @@
 /*
  * A dinosaur walking its DOTweenPath; after it has been swallowed it comes back 2 s later at the
- * start of its path, as ShipTrigger does for ships.
+ * start of its path, swallowable again, as ShipTrigger does for ships.
  */
 namespace BlackHole
 {
@@ -24,6 +24,8 @@ namespace BlackHole
         private void DelayStart()
         {
             gameObject.SetActive(true);
+            GetComponent<BaseBuilding>().IsEated = false;
+            GetComponent<Rigidbody>().isKinematic = true;
             _path.DORestart();
         }
     }

@@ -222,6 +222,7 @@ namespace BlackHole
             UnitySingleton<SceneMgr>.Instance.FollowCamera.ActiveGrey(false);
 
             CommonData.IsTryLockMap = false;
+            CommonData.IsTryUsingSkin = false;
             Mediator.RandomEnableActiveBtn();
             CommonData.FreeCoinCount = 5;
             Btn_RemoveAds.gameObject.SetActive(false);

@@ -60,7 +60,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void ShipsSailAndComeBackAfterBeingSwallowed()
+        public void ShipsSailAndComeBackToBeSwallowedAgain()
         {
             using (Game game = new Game())
             {
@@ -80,6 +80,9 @@ namespace BlackHole.Tests
                 z = ship.transform.position.z;
                 game.Do("wait 1");
                 Assert.NotEqual(z, (float)ship.transform.position.z);
+                player.transform.position = ship.transform.position;
+                game.Do("wait 2");
+                Assert.False((bool)ship.gameObject.activeInHierarchy);
                 game.Static("ShipAIManager", "Instance").ReStart((string)ship.name);
                 Assert.True((bool)ship.isDead);
                 game.Do("wait 2.1");
@@ -88,7 +91,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void ASwallowedDinosaurComesBack()
+        public void ASwallowedDinosaurComesBackToBeSwallowedAgain()
         {
             using (Game game = new Game())
             {
@@ -102,6 +105,9 @@ namespace BlackHole.Tests
                 Assert.False((bool)dinosaur.gameObject.activeInHierarchy);
                 game.Do("wait 2");
                 Assert.True((bool)dinosaur.gameObject.activeInHierarchy);
+                player.transform.position = dinosaur.transform.position;
+                game.Do("wait 2.5");
+                Assert.False((bool)dinosaur.gameObject.activeInHierarchy);
             }
         }
 

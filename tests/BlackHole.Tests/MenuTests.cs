@@ -26,7 +26,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void ProgressIsSavedEverySecondAndANewDayCountsALogin()
+        public void ProgressIsSavedEverySecondAndANewDayCountsALoginTowardsSkin8()
         {
             string prefs;
             using (Game game = new Game())
@@ -43,12 +43,15 @@ namespace BlackHole.Tests
                 Assert.Equal(1, (int)game.Data.LoignCount);
                 Assert.Equal(3, (int)game.Data.GiftCoinCount);
                 game.Data.LoignTime = 40;
+                game.Data.LoignCount = 2;
                 game.Do("wait 1");
             }
             using (Game game = new Game(prefs))
             {
-                Assert.Equal(2, (int)game.Data.LoignCount);
+                Assert.Equal(3, (int)game.Data.LoignCount);
                 Assert.Equal(0, (int)game.Data.GiftCoinCount);
+                Assert.True((bool)game.Data.IsGetSkin(8));
+                Assert.Equal("Log in on 3 days", (string)game.Static("BlackHole.ConfigMgr", "SkinConfig")["8"][3]);
             }
         }
 

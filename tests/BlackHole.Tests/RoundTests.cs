@@ -90,6 +90,7 @@ namespace BlackHole.Tests
                 robot.transform.position = player.transform.position;
                 game.Do("wait 0.1");
                 Assert.True((bool)player.IsDead);
+                Assert.Equal(1, (int)robot.BaseInfo.KillCount);
                 Assert.Contains("KilledLabel: You were eaten by <color=#" + robot.HoleColor + "><size=48>" + robot.PlayerName + "</size></color>!", game.Screen());
                 Assert.Contains("the view is grey", game.Screen());
                 game.Do("wait 5");
@@ -267,7 +268,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void EveryThirdRoundALockedSkinIsOfferedForATrial()
+        public void EveryThirdRoundALockedSkinIsOfferedForATrialOfThatRoundOnly()
         {
             using (Game game = new Game())
             {
@@ -279,6 +280,9 @@ namespace BlackHole.Tests
                 Assert.True(skinId >= 6);
                 Assert.False((bool)game.Data.IsGetSkin(skinId));
                 Assert.Matches("Player Player: level 1, score 0, at -?[0-9]+,-?[0-9]+, skin " + skinId + "\\b", game.Screen());
+                game.SetStatic("BlackHole.CommonData", "PlayMapGameCount", 1);
+                game.Do("wait 121", "wait 1.5", "click Btn_Continue", "wait 10.5", "click Btn_Unlock", "wait 5.5");
+                Assert.Matches("Player Player: level 1, score 0, at -?[0-9]+,-?[0-9]+, skin 0\\b", game.Screen());
             }
         }
 
