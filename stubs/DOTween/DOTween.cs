@@ -8,9 +8,9 @@ namespace DG.Tweening
     public delegate void TweenCallback();
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
-    public enum Ease { Linear, OutSine, OutQuad, InExpo, OutExpo, InCirc, OutCirc, OutBack, OutElastic }
+    public enum Ease { OutSine, OutQuad, InExpo, OutExpo, InCirc, OutCirc, OutBack, OutElastic }
     public enum LoopType { Restart, Yoyo }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { ErrorsOnly }
     public interface IDOTweenInit { }
 
     public static class DOTween

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): renderers, lights and cameras (plain data; nothing is drawn), and
+// Stand-in for the Unity engine (UnityEngine): renderers and lights (plain data; nothing is drawn), and
 // a little physics: gravity, and trigger messages between box and sphere colliders.
 using System;
 using System.Collections.Generic;
@@ -33,8 +33,6 @@ namespace UnityEngine
         public LightShadows shadows;
     }
 
-    public class Camera : Behaviour { }
-
     // Falls under gravity unless kinematic; solid colliders do not stop it.
     public class Rigidbody : Component
     {
@@ -46,7 +44,7 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool isTrigger;
 
         // The Rigidbody on this object or the nearest parent.
         internal Rigidbody attachedRigidbody
@@ -109,7 +107,7 @@ namespace UnityStandIn
             s_Stamp++;
             var shapes = new List<Shape>();
             foreach (Collider c in s_Colliders)
-                if (c.enabled && InScene(c))
+                if (InScene(c))
                 {
                     Vector3 p = c.transform.position, s = c.transform.lossyScale;
                     float r = c is SphereCollider sc ? sc.radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))) : -1f;

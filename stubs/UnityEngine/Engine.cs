@@ -136,7 +136,4 @@ namespace UnityEngine
     {
         public ContextMenuAttribute(string itemName) { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

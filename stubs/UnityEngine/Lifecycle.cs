@@ -278,7 +278,7 @@ namespace UnityStandIn
     }
 
     // Copies object trees: names, active flags, tags, layers, local transforms and every component with its
-    // serialized fields (public or [SerializeField]; for the stand-in's own types every field). References into
+    // serialized fields (public; for the stand-in's own types every field). References into
     // the copied tree are remapped to the copies; lists and arrays become new ones; events are left fresh.
     internal static class Cloner
     {
@@ -336,7 +336,7 @@ namespace UnityStandIn
             for (Type k = type; k != typeof(MonoBehaviour) && k != typeof(Behaviour) && k != typeof(Component) && k != typeof(object); k = k.BaseType)
                 foreach (FieldInfo f in k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (!f.IsDefined(typeof(NonSerializedAttribute), false)
-                        && (k.Assembly == typeof(Object).Assembly || !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))))
+                        && (k.Assembly == typeof(Object).Assembly || !f.IsInitOnly && f.IsPublic))
                         list.Add(f);
             return s_Fields[type] = list.ToArray();
         }

@@ -141,7 +141,7 @@ namespace UnityEngine
     [Serializable]
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float width, height;
+        internal Rect(float width, float height) { this.width = width; this.height = height; }
     }
 }

@@ -17,10 +17,10 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Rect rect { get; }
-        internal Sprite(float width, float height) { rect = new Rect(0f, 0f, width, height); }
+        internal Sprite(float width, float height) { rect = new Rect(width, height); }
     }
 
-    // Loads files under Resources/ beside the program: prefabs as templates, text as TextAsset; missing art is a blank placeholder.
+    // Loads files under Resources/ beside the program: prefabs as templates, text as TextAsset, .png files as textures; null when there is no file.
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -34,8 +34,7 @@ namespace UnityEngine
 
         static Object Make(Type type, string path, string file)
         {
-            Object o = type == typeof(Sprite) ? new Sprite(128f, 128f)
-                : typeof(Texture).IsAssignableFrom(type) ? new Texture2D()
+            Object o = typeof(Texture).IsAssignableFrom(type) && File.Exists(file + ".png") ? new Texture2D()
                 : type == typeof(GameObject) && File.Exists(file + ".prefab") ? PrefabText.Parse(file + ".prefab", true)[0]
                 : type == typeof(TextAsset) ? new[] { ".csv", ".txt" }.Where(e => File.Exists(file + e)).Select(e => new TextAsset { text = File.ReadAllText(file + e) }).FirstOrDefault()
                 : null;

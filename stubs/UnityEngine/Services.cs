@@ -95,11 +95,10 @@ namespace UnityEngine
     public static class QualitySettings
     {
         internal static int s_Level = 5;
-        public static int GetQualityLevel() => s_Level;
         public static void SetQualityLevel(int index) => s_Level = Math.Clamp(index, 0, 5);
     }
 
-    // Public fields and [SerializeField] fields (of [Serializable] types and lists of them), not properties;
+    // Public fields (of [Serializable] types and lists of them), not properties;
     // null strings and lists are written and read as empty, as Unity does.
     public static class JsonUtility
     {
@@ -119,7 +118,7 @@ namespace UnityEngine
             for (Type t = info.Type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !f.IsPublic
                         || !Serializable(f.FieldType, true)) continue;
                     Type ft = f.FieldType;
                     Func<object> empty = ft == typeof(string) ? () => "" : ft.IsArray ? () => Array.CreateInstance(ft.GetElementType(), 0)

@@ -99,7 +99,6 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         string m_Text = "";
-        public UnityEvent<string> onEndEdit = new UnityEvent<string>();
         public string text { get => m_Text; set => m_Text = value ?? ""; }
     }
 

@@ -123,7 +123,6 @@ namespace UnityPlayer
                 return "no input field " + name + "\n";
             }
             field.text = text;
-            field.onEndEdit.Invoke(text);
             Engine.Step();
             return string.Empty;
         }

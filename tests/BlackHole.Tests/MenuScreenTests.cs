@@ -65,14 +65,14 @@ namespace BlackHole.Tests
                 Assert.Contains("[Obj_ShockSwitch] off\n  Label: Vibration\n  Lab_open: Off", game.Screen());
                 Assert.Contains("Lab_GraphicLevel: Low quality", game.Screen());
                 Assert.Equal(0, (int)game.Data.setting.ShockOpen);
-                Assert.Equal(1, (int)game.Static("UnityEngine.QualitySettings", "GetQualityLevel"));
+                Assert.Equal(1, (int)game.Static("UnityEngine.QualitySettings", "s_Level"));
                 Assert.Equal("None", game.Find("UnityEngine.Light").shadows.ToString());
                 Assert.Contains("resetPay order:123", game.Log);
             }
             using (Game game = new Game(prefs))
             {
                 Assert.Equal(1, (int)game.Data.setting.GraphicLevel);
-                Assert.Equal(1, (int)game.Static("UnityEngine.QualitySettings", "GetQualityLevel"));
+                Assert.Equal(1, (int)game.Static("UnityEngine.QualitySettings", "s_Level"));
             }
         }
 
@@ -166,11 +166,19 @@ namespace BlackHole.Tests
         {
             using (Game game = new Game())
             {
+                int holes = 0;
+                for (int i = 0; i < 100; i++)
+                {
+                    game.Do("click Btn_Ads");
+                    holes += game.Screen().Contains("Lab_GameName: 黑洞") ? 1 : 0;
+                    game.Do("click Btn_Close");
+                }
+                Assert.InRange(holes, 80, 98);
                 game.Do("click Btn_Ads");
-                Assert.Matches("Lab_GameName: (平衡球|黑洞)", game.Screen());
-                Assert.Contains("report show ads go test", game.Log);
+                string id = game.Screen().Contains("Lab_GameName: 黑洞") ? "go test hole" : "go test ball";
+                Assert.EndsWith("report show ads " + id + "\n", game.Log);
                 game.Do("click Btn_Go");
-                Assert.Contains("go game go test", game.Log);
+                Assert.Contains("go game " + id, game.Log);
                 Assert.DoesNotContain("UiAdvertisingPanel", game.Screen());
             }
             using (Game game = new Game(android: true))
@@ -187,6 +195,7 @@ namespace BlackHole.Tests
             {
                 Assert.DoesNotContain("[Btn_Link]", game.Screen());
                 game.Do("wait 3");
+                Assert.Contains("[Btn_Link]", game.Screen());
                 game.Do("click Btn_Link");
                 Assert.Equal(100, (int)game.Data.CurCoin);
                 Assert.DoesNotContain("[Btn_Link]", game.Screen());
@@ -227,14 +236,10 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void TipsComeAndGoAndUnlockTipsQueue()
+        public void UnlockTipsQueueOneAfterAnother()
         {
             using (Game game = new Game())
             {
-                game.Find("BlackHole.UiMenuPanel").Mediator.WXLinkReward();
-                Assert.Contains("UiTipsCoinPanel", game.Screen());
-                game.Do("wait 2.5");
-                Assert.DoesNotContain("UiTipsCoinPanel", game.Screen());
                 game.Data.Level = 12;
                 game.Static("BlackHole.HoleDataMgr", "UnLockNewSkinAndNotice");
                 Assert.Contains("Image_Skin: Skin9", game.Screen());

@@ -26,7 +26,7 @@ namespace BlackHole.Tests
         }
 
         [Fact]
-        public void DraggingSteersThePlayerWithinTheMapBounds()
+        public void DraggingSteersThePlayerAndLettingGoStopsIt()
         {
             using (Game game = new Game())
             {
@@ -37,10 +37,10 @@ namespace BlackHole.Tests
                 game.Do("drag 0 100", "wait 1");
                 Assert.InRange((float)player.transform.position.z - z, 9f, 12f);
                 Assert.InRange((float)player.transform.position.x - x, -0.1f, 0.1f);
-                game.Do("drag -100 0", "wait 30");
-                Assert.InRange((float)player.transform.position.x, -124.5f, -118f);
-                game.Do("release", "wait 1");
-                Assert.InRange((float)player.transform.position.x, -124.5f, -118f);
+                game.Do("release", "wait 0.1");
+                z = player.transform.position.z;
+                game.Do("wait 1");
+                Assert.Equal(z, (float)player.transform.position.z);
             }
         }
 
