@@ -116,10 +116,9 @@ namespace UnityEngine
             if (info.Kind != JsonTypeInfoKind.Object) return;
             info.Properties.Clear();
             for (Type t = info.Type; t != null && t != typeof(object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !f.IsPublic
-                        || !Serializable(f.FieldType, true)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType, true)) continue;
                     Type ft = f.FieldType;
                     Func<object> empty = ft == typeof(string) ? () => "" : ft.IsArray ? () => Array.CreateInstance(ft.GetElementType(), 0)
                         : ft.IsGenericType ? () => Activator.CreateInstance(ft) : () => null;
