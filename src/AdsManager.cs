@@ -354,12 +354,12 @@ public class AdsManager : Singleton<AdsManager>
 
 	/// <summary>
 	/// The name may carry a result after a pipe: "jinbi|0" calls Handler("jinbi", false), "jinbi|1"
-	/// passes true, and a bare "jinbi" counts as success. The remove-ads check matches only the
-	/// whole name.
+	/// passes true, and a bare "jinbi" counts as success. The remove-ads reward is recorded for a
+	/// successful result only.
 	/// </summary>
 	public void AdsCallback(string name, string type)
 	{
-		if (name == this.removeAdsAds.Name)
+		if (name == this.removeAdsAds.Name || name == this.removeAdsAds.Name + "|1")
 		{
 			this.isRemoveAds = true;
 			PlayerPrefs.SetString("AdsManager.RemoveAdsOneDay", this.GetToday());

@@ -277,7 +277,7 @@ namespace BlackHole
                     return;
                 }
                 Score = Score + building.Score;
-                EateBuildingScore += Score;
+                EateBuildingScore += building.Score;
                 if (gameObject.name == SceneMgr.Instance.Player.gameObject.name)
                 {
                     EventControl.Dispatch(this, "ScoreUpdate", building.Score);

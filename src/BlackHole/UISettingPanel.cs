@@ -111,6 +111,7 @@ namespace BlackHole
         }
         protected void Register()
         {
+            ShockSwitch.onValueChanged.RemoveListener(Shock_OnValueChanged);
             ShockSwitch.onValueChanged.AddListener(Shock_OnValueChanged);
         }
         protected void UnRegister()

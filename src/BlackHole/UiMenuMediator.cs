@@ -79,9 +79,9 @@ namespace BlackHole
         private static void LoginCount()
         {
             var dataTime = DateTime.Now;
-            var ll = dataTime.ToString("M/d/yy");
+            var ll = dataTime.ToString("M/d/yy", System.Globalization.CultureInfo.InvariantCulture);
             var vv = ll.Split('/');
-            int day = int.Parse(vv[1]);
+            int day = int.Parse(vv[2]) * 10000 + int.Parse(vv[0]) * 100 + int.Parse(vv[1]);
             int lastLogDay = HoleDataMgr.UserData.LoignTime;
 
             if (lastLogDay != day)

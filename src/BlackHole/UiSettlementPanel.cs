@@ -103,6 +103,10 @@ namespace BlackHole
         }
         void AdsContinueDone(string name, bool state)
         {
+            if (!state)
+            {
+                return;
+            }
             CommonData.SetGameOver(false);
             UnitySingleton<SceneMgr>.Instance.ResetScene();
             UnitySingleton<SceneMgr>.Instance.FollowCamera.ActiveGrey(false);

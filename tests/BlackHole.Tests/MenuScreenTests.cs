@@ -232,6 +232,10 @@ namespace BlackHole.Tests
                 game.Do("wait 30", "click Btn_Mode");
                 Assert.Contains("show ads dianjimoshi", game.Log);
                 Assert.Contains("show ads gongnengjian", game.Log);
+                game.Static("SDKHandler", "Instance").AdsCallback("{\"senceName\":\"qugaunggao|0\"}");
+                Assert.False((bool)game.Static("AdsManager", "Instance").IsRemoveAdsToday);
+                game.Static("SDKHandler", "Instance").AdsCallback("{\"senceName\":\"qugaunggao|1\"}");
+                Assert.True((bool)game.Static("AdsManager", "Instance").IsRemoveAdsToday);
             }
         }
 

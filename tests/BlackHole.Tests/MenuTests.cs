@@ -2,6 +2,7 @@
 // skins unlocked by records.
 namespace BlackHole.Tests
 {
+    using System.Globalization;
     using Xunit;
 
     public class MenuTests
@@ -29,8 +30,11 @@ namespace BlackHole.Tests
         public void ProgressIsSavedEverySecondAndANewDayCountsALoginTowardsSkin8()
         {
             string prefs;
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             using (Game game = new Game())
             {
+                CultureInfo.CurrentCulture = culture;
                 prefs = game.PrefsFile;
                 Assert.Equal(1, (int)game.Data.LoignCount);
                 game.Data.CurCoin = 300;

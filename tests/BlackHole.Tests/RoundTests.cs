@@ -65,6 +65,7 @@ namespace BlackHole.Tests
                 Assert.Contains("vibrate", game.Log);
                 game.Do("wait 3");
                 Assert.True((int)player.Score >= 8);
+                Assert.Equal((int)player.Score, (int)player.EateBuildingScore);
                 Assert.Contains("LabScore: 1 - " + player.Score + " pts  Player", game.Screen());
             }
         }
@@ -120,6 +121,9 @@ namespace BlackHole.Tests
                 Assert.Equal(1, (int)game.Data.CurExp);
                 Assert.Equal(1, (int)game.Data.PlayGameCount);
                 Assert.Equal(7, (int)game.Data.LastRank);
+                game.Static("SDKHandler", "Instance").AdsCallback("{\"senceName\":\"zailaiyiju|0\"}");
+                game.Do("wait 1");
+                Assert.Contains("== UiSettlementPanel", game.Screen());
                 game.Do("click Btn_LookAt", "click Btn_LookAt");
                 Assert.Equal(20, (int)game.Data.CurCoin);
                 game.Do("wait 1.5", "click Btn_Continue", "wait 10.5");
@@ -172,6 +176,9 @@ namespace BlackHole.Tests
                 Assert.Contains("Lab_BeEat: You were eaten by <color=#" + eater.HoleColor + "><size=60>" + eater.PlayerName + "</size></color>!", screen);
                 Assert.Contains("Lab_Rank: 2\n", screen);
                 Assert.Equal(60, (int)game.Data.CurCoin);
+                game.Static("SDKHandler", "Instance").AdsCallback("{\"senceName\":\"zailaiyiju|0\"}");
+                game.Do("wait 1");
+                Assert.Contains("== UiSurvivalSettlementPanel", game.Screen());
             }
         }
 
