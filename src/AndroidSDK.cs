@@ -101,9 +101,9 @@ public class AndroidSDK : ISDK
 		});
 	}
 
-	public void ShareImge(string image)
+	public void ShareImage(string image)
 	{
-		// ShareImge, ShareContext and ShareChannel all call shareActionBoard; the native side
+		// ShareImage, ShareContext and ShareChannel all call shareActionBoard; the native side
 		// tells them apart by 2, 5 or 6 arguments, with the activity always first.
 		this.mSoulSDKClass.CallStatic("shareActionBoard", new object[]
 		{

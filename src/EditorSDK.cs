@@ -68,7 +68,7 @@ public class EditorSDK : ISDK
 		return "alnodex";
 	}
 
-	public void ShareImge(string image)
+	public void ShareImage(string image)
 	{
 		Debug.Log("分享：" + image);
 	}

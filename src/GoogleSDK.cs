@@ -87,7 +87,7 @@ public class GoogleSDK : ISDK
 		return string.Empty;
 	}
 
-	public void ShareImge(string image)
+	public void ShareImage(string image)
 	{
 	}
 

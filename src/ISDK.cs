@@ -23,7 +23,7 @@ public interface ISDK
 
 	string GetMetaValue(string name);
 
-	void ShareImge(string image);
+	void ShareImage(string image);
 
 	void ShareContext(string title, string context, string url, string icon);
 

@@ -122,6 +122,6 @@ public class UiSkinPanel : UiPanel
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        EventControl.RemvoeListener(this);
+        EventControl.RemoveListener(this);
     }
 }

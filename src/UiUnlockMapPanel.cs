@@ -102,7 +102,7 @@ public class UiUnlockMapPanel : UiPanel
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        EventControl.RemvoeListener(this);
+        EventControl.RemoveListener(this);
     }
     #endregion
 }

@@ -349,7 +349,7 @@ namespace BlackHole
 
         protected virtual void OnDestroy()
         {
-            EventControl.RemvoeListener(this);
+            EventControl.RemoveListener(this);
         }
     }
 }

@@ -31,8 +31,8 @@ namespace BlackHole
         protected override void Start()
         {
             base.Start();
-            ScreenAdapter.Instance.ChangeTopAchor(UiMenuPanel.UserExpPanel.transform, 0);
-            ScreenAdapter.Instance.ChangeTopAchor(UiMenuPanel.ObjAnchorRightUp.transform, 0);
+            ScreenAdapter.Instance.ChangeTopAnchor(UiMenuPanel.UserExpPanel.transform, 0);
+            ScreenAdapter.Instance.ChangeTopAnchor(UiMenuPanel.ObjAnchorRightUp.transform, 0);
 
             LoginCount();
             
@@ -247,7 +247,7 @@ namespace BlackHole
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            EventControl.RemvoeListener(this);
+            EventControl.RemoveListener(this);
         }
 
         

@@ -261,7 +261,7 @@ namespace BlackHole
             });           
         }
 
-        private void ShwIOS()
+        private void ShowIOS()
         {
             CommonData.FreeCoinCount = 8;
             Btn_RemoveAds.SetActive(HoleDataMgr.UserData.RemoveAds == 0);
@@ -366,7 +366,7 @@ namespace BlackHole
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            EventControl.RemvoeListener(this);
+            EventControl.RemoveListener(this);
         }
     }
 }

@@ -202,7 +202,7 @@ namespace BlackHole
             Transform tr = UiPlayPanel.TrRestTimeTips.Find("RestTimeTips");
             tr.gameObject.SetActive(true);
 
-            AnimMgr.EnlargeAndCancleByOver(tr, 1f, 0.6f, 1);
+            AnimMgr.EnlargeAndCancelByOver(tr, 1f, 0.6f, 1);
 
             string tipStr = MultiLanguageMgr.GetText(20013);
             UiPlayPanel.TrRestTimeTips.GetTextByName("RestTimeTipsLabel").text = string.Format("{0}{1}", time, tipStr);
@@ -252,7 +252,7 @@ namespace BlackHole
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            EventControl.RemvoeListener(this);
+            EventControl.RemoveListener(this);
         }
     }
 }

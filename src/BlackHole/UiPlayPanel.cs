@@ -128,8 +128,8 @@ namespace BlackHole
         {
             base.Start();
 
-            ScreenAdapter.Instance.ChangeTopAchor(TopLeft.transform);
-            ScreenAdapter.Instance.ChangeTopAchor(TopRight.transform);
+            ScreenAdapter.Instance.ChangeTopAnchor(TopLeft.transform);
+            ScreenAdapter.Instance.ChangeTopAnchor(TopRight.transform);
 
             Lab_BestRecord.transform.parent.gameObject.SetActive(false);
             Lab_CurRecord.transform.parent.gameObject.SetActive(false);
@@ -159,7 +159,7 @@ namespace BlackHole
         protected override void Update()
         {
             base.Update();
-            UpdatePlayerdScore(PlayerPool.GetPlayers());
+            UpdatePlayersScore(PlayerPool.GetPlayers());
         }
 
         public void ActivePlayerPanel(bool state)
@@ -167,7 +167,7 @@ namespace BlackHole
             TopLeft.SetActive(state);
             TopRight.SetActive(state);
         }
-        public void UpdatePlayerdScore(List<BasePlayer> list)
+        public void UpdatePlayersScore(List<BasePlayer> list)
         {
             if (CommonData.GameMode == 2)
             {

@@ -28,7 +28,7 @@ namespace BlackHole
             ExpSlider = UIComponents["Img_Exp"] as Image;
             Obj_Anchor_LeftUp = UIComponents["Obj_Anchor_LeftUp"] as GameObject;
             EventControl.AddListener(this, "CoinUpdate", UserCoinUpdate);
-            ScreenAdapter.Instance.ChangeTopAchor(Obj_Anchor_LeftUp.transform, 0);
+            ScreenAdapter.Instance.ChangeTopAnchor(Obj_Anchor_LeftUp.transform, 0);
         }
 
         private void UserCoinUpdate()

@@ -208,7 +208,7 @@ namespace BlackHole
         {
             adsDoneState = false;
             base.OnDestroy();
-            EventControl.RemvoeListener(this);
+            EventControl.RemoveListener(this);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace BlackHole
         {
             base.Show();
             transform.SetAsLastSibling();
-            AnimMgr.EnlargeAndCancleByOver(Img_bg.transform, 1f, 0.2f, 2f, Hide);
+            AnimMgr.EnlargeAndCancelByOver(Img_bg.transform, 1f, 0.2f, 2f, Hide);
         }
 
         public void Init(string content)

@@ -29,7 +29,7 @@ namespace BlackHole
             base.Show();
             transform.SetAsLastSibling();
             transform.DOKill();
-            AnimMgr.EnlargeAndCancleByOver(transform, 1f, 0.2f, 2f);
+            AnimMgr.EnlargeAndCancelByOver(transform, 1f, 0.2f, 2f);
         }
 
         #endregion

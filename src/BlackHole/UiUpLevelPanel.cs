@@ -35,7 +35,7 @@ namespace BlackHole
 
         public void ShowLevelUp()
         {
-            AnimMgr.EnlargeAndCancleByOver(Tr_content, 1, 0.3f, 3, ()=> { Hide(); });
+            AnimMgr.EnlargeAndCancelByOver(Tr_content, 1, 0.3f, 3, ()=> { Hide(); });
         }
         #endregion
 

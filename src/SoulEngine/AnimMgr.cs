@@ -32,7 +32,7 @@ namespace SoulEngine
         /// Shows the target and pops it in to scale, keeps it for stay seconds, then hides it and
         /// calls onOver.
         /// </summary>
-        public static void EnlargeAndCancleByOver(Transform tr, float scale, float time, float stay, System.Action onOver = null)
+        public static void EnlargeAndCancelByOver(Transform tr, float scale, float time, float stay, System.Action onOver = null)
         {
             tr.DOKill();
             tr.gameObject.SetActive(true);

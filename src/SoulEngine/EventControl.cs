@@ -61,7 +61,7 @@ namespace SoulEngine
         /// <summary>
         /// Removes every listener registered with this owner, under any event name.
         /// </summary>
-        public static void RemvoeListener(object owner)
+        public static void RemoveListener(object owner)
         {
             foreach (List<Listener> list in _listeners.Values)
             {

@@ -11,7 +11,7 @@ namespace SoulEngine.UI
 
         public static readonly ScreenAdapter Instance = new ScreenAdapter();
 
-        public void ChangeTopAchor(Transform tr, float offset = 0)
+        public void ChangeTopAnchor(Transform tr, float offset = 0)
         {
             if (!Singleton<SDKManager>.Instance.HasNotchInScreen())
             {
