@@ -83,10 +83,10 @@ public class SceneTools : MonoBehaviour
 		{
 			if (tx.GetComponent<BoxCollider>() != null)
 			{
-				Rigidbody TestRigibody = tx.GetComponent<Rigidbody>();
-				if (TestRigibody != null)
+				Rigidbody body = tx.GetComponent<Rigidbody>();
+				if (body != null)
 				{
-					DestroyImmediate(TestRigibody);
+					DestroyImmediate(body);
 				}
 				BaseBuilding baseBuilding = tx.GetComponent<BaseBuilding>();
 				if (baseBuilding != null)
@@ -114,17 +114,17 @@ public class SceneTools : MonoBehaviour
 					tx.gameObject.AddComponent<BaseBuilding>();
 				}
 				_buildBuffer.Add(tx);
-				Rigidbody TestRigibody = tx.GetComponent<Rigidbody>();
-				if (TestRigibody == null)
+				Rigidbody body = tx.GetComponent<Rigidbody>();
+				if (body == null)
 				{
-					TestRigibody = tx.gameObject.AddComponent<Rigidbody>();
+					body = tx.gameObject.AddComponent<Rigidbody>();
 				}
 				tx.gameObject.layer = LayerMgr.Building;
 				tx.tag = "building";
 				int index = int.Parse(objName);
-				TestRigibody.mass = tx.GetComponent<BaseBuilding>().Mass;
-				TestRigibody.isKinematic = true;
-				TestRigibody.drag = 1;
+				body.mass = tx.GetComponent<BaseBuilding>().Mass;
+				body.isKinematic = true;
+				body.drag = 1;
 			}
 		}
 	}
@@ -201,8 +201,8 @@ public class SceneTools : MonoBehaviour
 				if (tx.GetComponent<BoxCollider>() != null)
 				{
 					tx.gameObject.tag = TagName;
-					Rigidbody TestRigibody = tx.GetComponent<Rigidbody>();
-					if (TestRigibody == null)
+					Rigidbody body = tx.GetComponent<Rigidbody>();
+					if (body == null)
 					{
 						tx.gameObject.AddComponent<Rigidbody>();
 					}
@@ -224,10 +224,10 @@ public class SceneTools : MonoBehaviour
 		{
 			if (tx.gameObject.tag == TagName)
 			{
-				Rigidbody TestRigibody = tx.GetComponent<Rigidbody>();
-				if (TestRigibody != null)
+				Rigidbody body = tx.GetComponent<Rigidbody>();
+				if (body != null)
 				{
-					DestroyImmediate(TestRigibody);
+					DestroyImmediate(body);
 				}
 			}
 		}

@@ -77,11 +77,11 @@ namespace BlackHole
                     HoleDataMgr.UserData.setting.GraphicLevel = Level[index];
                 }
 
-                int dex = (index + 1) % 2;
-                HoleDataMgr.UserData.setting.GraphicLevel = Level[dex % Level.Count];
-                Lab_GraphicLevel.text = MultiLanguageMgr.GetText(12001 + dex);
-                SceneMgr.Instance.ActiveLight(dex != 0);
-                QualitySettings.SetQualityLevel(Level[dex % Level.Count]);
+                int nextIndex = (index + 1) % 2;
+                HoleDataMgr.UserData.setting.GraphicLevel = Level[nextIndex % Level.Count];
+                Lab_GraphicLevel.text = MultiLanguageMgr.GetText(12001 + nextIndex);
+                SceneMgr.Instance.ActiveLight(nextIndex != 0);
+                QualitySettings.SetQualityLevel(Level[nextIndex % Level.Count]);
             }
             if (btn.name == "Btn_Reset")
             {
@@ -137,10 +137,10 @@ namespace BlackHole
         }
 
 
-        public static void SetGraphicLevel(int L)
+        public static void SetGraphicLevel(int level)
         {
-            Debug.LogError("SetGraphicLevel ===== " + L);
-            int index = Level.IndexOf(L);
+            Debug.LogError("SetGraphicLevel ===== " + level);
+            int index = Level.IndexOf(level);
             if (index == -1)
             {
                 index = 1;

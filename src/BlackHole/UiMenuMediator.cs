@@ -78,10 +78,10 @@ namespace BlackHole
 
         private static void LoginCount()
         {
-            var dataTime = DateTime.Now;
-            var ll = dataTime.ToString("M/d/yy", System.Globalization.CultureInfo.InvariantCulture);
-            var vv = ll.Split('/');
-            int day = int.Parse(vv[2]) * 10000 + int.Parse(vv[0]) * 100 + int.Parse(vv[1]);
+            var now = DateTime.Now;
+            var date = now.ToString("M/d/yy", System.Globalization.CultureInfo.InvariantCulture);
+            var parts = date.Split('/');
+            int day = int.Parse(parts[2]) * 10000 + int.Parse(parts[0]) * 100 + int.Parse(parts[1]);
             int lastLogDay = HoleDataMgr.UserData.LoignTime;
 
             if (lastLogDay != day)
@@ -222,7 +222,7 @@ namespace BlackHole
         
         public bool CheckBigHole()
         {
-            bool isBiginHole = false;
+            bool isBigHole = false;
             Log.Info("000000 === " + CommonData.HoleBigClose);
             Log.Info("111111 === " + HoleDataMgr.UserData.HoleBigAwardCount);
             
@@ -231,18 +231,18 @@ namespace BlackHole
                 if (!Singleton<AdsManager>.Instance.AdsReady(Singleton<AdsManager>.Instance.kaijubianda) && HoleDataMgr.UserData.CurCoin < 100 ||
                     HoleDataMgr.UserData.HoleBigAwardCount >= 2 &&HoleDataMgr.UserData.CurCoin < 100)
                 {
-                    isBiginHole = false;
-                    Log.Info("222222 === " + isBiginHole);
+                    isBigHole = false;
+                    Log.Info("222222 === " + isBigHole);
                 }
                 else
                 {
-                    isBiginHole = true;
-                    Log.Info("333333 === " + isBiginHole);
+                    isBigHole = true;
+                    Log.Info("333333 === " + isBigHole);
                 }
                 
             }
           
-            return isBiginHole;
+            return isBigHole;
         }
         protected override void OnDestroy()
         {

@@ -54,8 +54,8 @@ namespace BlackHole
             Btn_RemoveAds = (UIComponents["Btn_RemoveAds"] as Button).gameObject;
             Lab_RemoveAds = UIComponents["Lab_RemoveAds"] as Text;
             ImageSkinTag = UIComponents["Img_SkinTag"] as Image;
-            string x = MultiLanguageMgr.GetText(10011);
-            InputName.text = string.IsNullOrEmpty(HoleDataMgr.UserData.UserName) ? x : HoleDataMgr.UserData.UserName;
+            string defaultName = MultiLanguageMgr.GetText(10011);
+            InputName.text = string.IsNullOrEmpty(HoleDataMgr.UserData.UserName) ? defaultName : HoleDataMgr.UserData.UserName;
             
 
             Mediator = gameObject.AddComponent<UiMenuMediator>();
@@ -175,8 +175,8 @@ namespace BlackHole
         // 玩游戏入口
         public void ChooseLevel(int index,bool isTryPlay = false)
         {
-            int cdtp = int.Parse(ConfigMgr.ScenesConfig[index.ToString()][5]);
-            if (HoleDataMgr.UserData.IsBuyCity(index) || HoleDataMgr.UserData.Level >= cdtp || isTryPlay)
+            int unlockLevel = int.Parse(ConfigMgr.ScenesConfig[index.ToString()][5]);
+            if (HoleDataMgr.UserData.IsBuyCity(index) || HoleDataMgr.UserData.Level >= unlockLevel || isTryPlay)
             {
                 if (Mediator.CheckBigHole())
                 {
@@ -248,11 +248,11 @@ namespace BlackHole
             }
             Btn_Link.gameObject.SetActive(false);
             gameObject.Invoke(3f,()=> {
-               var ltexture= UnitySingleton<WechatAdsManager>.Instance.GetAdsTexture();
-                if(ltexture!=null)
+               var texture= UnitySingleton<WechatAdsManager>.Instance.GetAdsTexture();
+                if(texture!=null)
                 {
                     Btn_Link.gameObject.SetActive(HoleDataMgr.UserData.IsExistLinkReward);
-                    Btn_Link.GetComponentInChildren<RawImage>().texture = ltexture;
+                    Btn_Link.GetComponentInChildren<RawImage>().texture = texture;
                 }    
                 else
                 {

@@ -73,11 +73,11 @@ namespace BlackHole
             if (!_survivalDownTime) return;
             _downTimer.StartInvokeRepeating(15, 1, () =>
             {
-                float p = 15 - _downTimer.CurrentTime;
+                float restTime = 15 - _downTimer.CurrentTime;
                 UiPlayPanel.LabRestTimeTips.gameObject.SetActive(true);
-                UiPlayPanel.LabRestTimeTips.text = p + "";
+                UiPlayPanel.LabRestTimeTips.text = restTime + "";
                 AnimMgr.EnlargeAndShrink(UiPlayPanel.LabRestTimeTips.transform, 1.6f, 0.4f);
-                if (p <= 0)
+                if (restTime <= 0)
                 {
                     EndGame();
                 }
@@ -92,24 +92,24 @@ namespace BlackHole
             if (CommonData.GameMode == 2) return;
             _downTimer.StartInvokeRepeating(120, 1, () =>
             {
-                float p = 120 - _downTimer.CurrentTime;
-                if (Math.Abs(p - 60) <= 0)
+                float restTime = 120 - _downTimer.CurrentTime;
+                if (Math.Abs(restTime - 60) <= 0)
                 {
                     RestTimeTipsShow(60);
                 }
-                if (Math.Abs(p - 30) <= 0)
+                if (Math.Abs(restTime - 30) <= 0)
                 {
                     RestTimeTipsShow(30);
                 }
-                var str = string.Format("<size=50>{0}</size>", TimeStr((int)(p / 60)) + ":" + TimeStr((int)(p % 60)));
+                var str = string.Format("<size=50>{0}</size>", TimeStr((int)(restTime / 60)) + ":" + TimeStr((int)(restTime % 60)));
                 UiPlayPanel.LabDownTime.text = str;
-                if (p <= 10)
+                if (restTime <= 10)
                 {
                     UiPlayPanel.LabRestTimeTips.gameObject.SetActive(true);
-                    UiPlayPanel.LabRestTimeTips.text = p + "";
+                    UiPlayPanel.LabRestTimeTips.text = restTime + "";
                     AnimMgr.EnlargeAndShrink(UiPlayPanel.LabRestTimeTips.transform, 1.6f, 0.4f);
                 }
-                if (p <= 0)
+                if (restTime <= 0)
                 {
                     EndGame();
                 }

@@ -147,16 +147,16 @@ namespace BlackHole
         {
             string channel = Singleton<SDKManager>.Instance.GetChannelName();
             string userid = Singleton<SDKManager>.Instance.UserId;
-            string appid;
+            string url;
             if (Application.platform == RuntimePlatform.Android)
             {
-                appid = string.Format("http://share.example/application/black_hole_share.php?act=share&uid={0}&channel={1}", userid, channel);
-                Singleton<SDKManager>.Instance.ShareContext("【真人对战，疯狂吞噬整个城市】", "【快来下载“黑洞大作战”，与高手们同台竞技】", appid, string.Empty);           
+                url = string.Format("http://share.example/application/black_hole_share.php?act=share&uid={0}&channel={1}", userid, channel);
+                Singleton<SDKManager>.Instance.ShareContext("【真人对战，疯狂吞噬整个城市】", "【快来下载“黑洞大作战”，与高手们同台竞技】", url, string.Empty);           
             }
             if(Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                appid = string.Format("http://share.example/application/black_hole_share.php?act=share&uid={0}&channel={1}", userid, "apple");
-                Singleton<SDKManager>.Instance.ShareContext("【真人对战，疯狂吞噬整个城市】", "【快来下载“欢乐黑洞大战”，与高手们同台竞技】", appid, string.Empty);
+                url = string.Format("http://share.example/application/black_hole_share.php?act=share&uid={0}&channel={1}", userid, "apple");
+                Singleton<SDKManager>.Instance.ShareContext("【真人对战，疯狂吞噬整个城市】", "【快来下载“欢乐黑洞大战”，与高手们同台竞技】", url, string.Empty);
             }
         }
 

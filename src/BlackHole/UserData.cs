@@ -220,8 +220,8 @@ namespace BlackHole
         {
             foreach (KeyValuePair<string, string[]> pair in ConfigMgr.ScenesConfig)
             {
-                int skinId = int.Parse(pair.Value[5]);
-                if (this.Level >= skinId)
+                int unlockLevel = int.Parse(pair.Value[5]);
+                if (this.Level >= unlockLevel)
                 {
                     AddCity(int.Parse(pair.Key), true);
                 }
