@@ -177,138 +177,138 @@ public class AdsManager : Singleton<AdsManager>
 	{
 		this.jixuyouxi = new AdsItem
 		{
-			Name = "jixuyouxi",
+			Name = ADS_jixuyouxi,
 			ShowType = AdsShowType.Inter
 		};
 		this.bannerAds = new AdsItem
 		{
-			Name = "holebanner",
+			Name = ADS_banner,
 			ShowType = AdsShowType.Banner
 		};
 		this.getSkinAds = new AdsItem
 		{
-			Name = "mingripifu",
+			Name = ADS_get_skin,
 			ShowType = AdsShowType.Video
 		};
 		this.removeAdsAds = new AdsItem
 		{
-			Name = "qugaunggao",
+			Name = ADS_remove_ads_one_day,
 			ShowType = AdsShowType.Video
 		};
 		this.kaiping = new AdsItem
 		{
-			Name = "kaiping",
+			Name = ADS_kaiping,
 			ShowType = AdsShowType.Video
 		};
 		this.jiesuanjiemian = new AdsItem
 		{
-			Name = "jiesuanjiemian",
+			Name = ADS_jiesuanjiemian,
 			ShowType = AdsShowType.Inter
 		};
 		this.pifushiwan = new AdsItem
 		{
-			Name = "pifushiwan",
+			Name = ADS_pifushiwan,
 			ShowType = AdsShowType.Video
 		};
 		this.ditushiwan = new AdsItem
 		{
-			Name = "ditushiwan",
+			Name = ADS_ditushiwan,
 			ShowType = AdsShowType.Video
 		};
 		this.jinbi = new AdsItem
 		{
-			Name = "jinbi",
+			Name = ADS_jinbi,
 			ShowType = AdsShowType.Video
 		};
 		this.jiagnlifanbei = new AdsItem
 		{
-			Name = "jiagnlifanbei",
+			Name = ADS_jiagnlifanbei,
 			ShowType = AdsShowType.Video
 		};
 		this.shipinchaping = new AdsItem
 		{
-			Name = "shipinchaping",
+			Name = ADS_shipinchaping,
 			ShowType = AdsShowType.Video
 		};
 		this.gongnengjian = new AdsItem
 		{
-			Name = "gongnengjian",
+			Name = ADS_gongnengjian,
 			ShowType = AdsShowType.Inter
 		};
 		this.zailaiyiju = new AdsItem
 		{
-			Name = "zailaiyiju",
+			Name = ADS_zailaiyiju,
 			ShowType = AdsShowType.Video
 		};
 		this.dianjipifu = new AdsItem
 		{
-			Name = "dianjipifu",
+			Name = ADS_dianjipifu,
 			ShowType = AdsShowType.Inter
 		};
 		this.pifuqiehuan = new AdsItem
 		{
-			Name = "pifuqiehuan",
+			Name = ADS_pifuqiehuan,
 			ShowType = AdsShowType.Inter
 		};
 		this.dianjimoshi = new AdsItem
 		{
-			Name = "dianjimoshi",
+			Name = ADS_dianjimoshi,
 			ShowType = AdsShowType.Inter
 		};
 		this.dianjishezhi = new AdsItem
 		{
-			Name = "dianjishezhi",
+			Name = ADS_dianjishezhi,
 			ShowType = AdsShowType.Inter
 		};
 		this.kaijubianda = new AdsItem
 		{
-			Name = "kaijubianda",
+			Name = ADS_kaijubianda,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos1 = new AdsItem
 		{
-			Name = "1",
+			Name = ADS_1,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos2 = new AdsItem
 		{
-			Name = "2",
+			Name = ADS_2,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos4 = new AdsItem
 		{
-			Name = "3",
+			Name = ADS_4,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos5 = new AdsItem
 		{
-			Name = "4",
+			Name = ADS_5,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos6 = new AdsItem
 		{
-			Name = "5",
+			Name = ADS_6,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos7 = new AdsItem
 		{
-			Name = "6",
+			Name = ADS_7,
 			ShowType = AdsShowType.Video
 		};
 		this.adsIos8 = new AdsItem
 		{
-			Name = "7",
+			Name = ADS_8,
 			ShowType = AdsShowType.Banner
 		};
 		this.adsIos9 = new AdsItem
 		{
-			Name = "8",
+			Name = ADS_9,
 			ShowType = AdsShowType.Video
 		};
 		// Both sides come from DateTime.ToString("d"), the current culture's short date, so the
 		// flag holds only on the day it was stored; a culture change also makes the strings
 		// differ.
-		this.isRemoveAds = (PlayerPrefs.GetString("AdsManager.RemoveAdsOneDay", string.Empty) == this.GetToday());
+		this.isRemoveAds = (PlayerPrefs.GetString(RemoveAdsKey, string.Empty) == this.GetToday());
 	}
 
 	private string GetToday()
@@ -362,7 +362,7 @@ public class AdsManager : Singleton<AdsManager>
 		if (name == this.removeAdsAds.Name || name == this.removeAdsAds.Name + "|1")
 		{
 			this.isRemoveAds = true;
-			PlayerPrefs.SetString("AdsManager.RemoveAdsOneDay", this.GetToday());
+			PlayerPrefs.SetString(RemoveAdsKey, this.GetToday());
 		}
 		string[] array = name.Split(new char[]
 		{

@@ -55,7 +55,7 @@ public class UiSkinItem : MonoBehaviour
         Debug.Log(string.Format("{0} =========  id BuySkin_Click", id));
         if (HoleDataMgr.UserData.CurCoin >= int.Parse(ConfigMgr.SkinConfig[id.ToString()][4]))
         {
-            if (id == 20)
+            if (id == CommonData.ShareGiftSkin)
             {
                 HoleDataMgr.UserData.ShareGetSkin = 1;
             }

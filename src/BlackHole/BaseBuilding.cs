@@ -25,7 +25,7 @@ namespace BlackHole
 
         public float EatedSize;
         public float High;
-        public int Layer = 8;
+        public int Layer = LayerMgr.Building;
         public int CurLayer;
 		public bool IsDestroy;
 

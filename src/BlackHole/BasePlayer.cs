@@ -49,7 +49,7 @@ namespace BlackHole
             HoleLevel = 1;
             HoleRadius = 2;
             IsDead = false;
-            MoveSpeed = 10;
+            MoveSpeed = CommonData.MinMoveSpeed;
 
             _trTongzi = gameObject.transform.GetChildByName("Tongzi");
             HuangguanObj = gameObject.transform.GetChildByName("Huangguan").gameObject;
@@ -112,77 +112,77 @@ namespace BlackHole
 
             if (CommonData.SceneName == "City")
             {
-                if (Math.Abs(transform.position.x) >= 124.5f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.x) >= CommonData.BoundaryDistance - HoleRadius / 2f)
                 {
-                    float a = (124.5f - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
+                    float a = (CommonData.BoundaryDistance - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
                     transform.position = new Vector3(a, 0, transform.position.z);
                 }
-                if (Math.Abs(transform.position.z) >= 124.5f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.z) >= CommonData.BoundaryDistance - HoleRadius / 2f)
                 {
-                    float a = (124.5f - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
+                    float a = (CommonData.BoundaryDistance - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
                     transform.position = new Vector3(transform.position.x, 0, a);
                 }
             }
 
-            if (CommonData.SceneName == "Haidao" && Vector3.Distance(transform.position, SceneMgr.Instance.SceneTools.SphereBoundary.position) >= 206f)
+            if (CommonData.SceneName == "Haidao" && Vector3.Distance(transform.position, SceneMgr.Instance.SceneTools.SphereBoundary.position) >= CommonData.SphereBoundary)
             {
                 Vector3 vec = transform.position - SceneMgr.Instance.SceneTools.SphereBoundary.position;
                 radians = Mathf.Atan2(vec.x, vec.z);
-                transform.position = new Vector3(Mathf.Sin(radians) * 206f, 0f, Mathf.Cos(radians) * 206f) + SceneMgr.Instance.SceneTools.SphereBoundary.position - vec.normalized * 0.1f;
+                transform.position = new Vector3(Mathf.Sin(radians) * CommonData.SphereBoundary, 0f, Mathf.Cos(radians) * CommonData.SphereBoundary) + SceneMgr.Instance.SceneTools.SphereBoundary.position - vec.normalized * 0.1f;
             }
 
             if (CommonData.SceneName == "Jurassic")
             {
-                if (Math.Abs(transform.position.x) >= 165f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.x) >= CommonData.JurassicBoundary - HoleRadius / 2f)
                 {
-                    float a = (165f - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
+                    float a = (CommonData.JurassicBoundary - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
                     transform.position = new Vector3(a, 0, transform.position.z);
                 }
-                if (Math.Abs(transform.position.z) >= 165f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.z) >= CommonData.JurassicBoundary - HoleRadius / 2f)
                 {
-                    float a = (165f - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
+                    float a = (CommonData.JurassicBoundary - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
                     transform.position = new Vector3(transform.position.x, 0, a);
                 }
             }
 
             if (CommonData.SceneName == "Changan")
             {
-                if (Math.Abs(transform.position.x) >= 114f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.x) >= CommonData.ChangAnBoundary - HoleRadius / 2f)
                 {
-                    float a = (114f - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
+                    float a = (CommonData.ChangAnBoundary - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
                     transform.position = new Vector3(a, 0, transform.position.z);
                 }
-                if (Math.Abs(transform.position.z) >= 114f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.z) >= CommonData.ChangAnBoundary - HoleRadius / 2f)
                 {
-                    float a = (114f - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
+                    float a = (CommonData.ChangAnBoundary - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
                     transform.position = new Vector3(transform.position.x, 0, a);
                 }
             }
 
             if (CommonData.SceneName == "Christmas")
             {
-                if (Math.Abs(transform.position.x) >= 120f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.x) >= CommonData.ChristmasBoundary_X - HoleRadius / 2f)
                 {
-                    float a = (120f - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
+                    float a = (CommonData.ChristmasBoundary_X - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
                     transform.position = new Vector3(a, 0, transform.position.z);
                 }
-                if (Math.Abs(transform.position.z) >= 165f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.z) >= CommonData.ChristmasBoundary_Y - HoleRadius / 2f)
                 {
-                    float a = (165f - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
+                    float a = (CommonData.ChristmasBoundary_Y - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
                     transform.position = new Vector3(transform.position.x, 0, a);
                 }
             }
 
             if (CommonData.SceneName == "Candyworld")
             {
-                if (Math.Abs(transform.position.x) >= 130f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.x) >= CommonData.CandyBoundary - HoleRadius / 2f)
                 {
-                    float a = (130f - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
+                    float a = (CommonData.CandyBoundary - HoleRadius / 2f - 0.05f) * transform.position.x / Math.Abs(transform.position.x);
                     transform.position = new Vector3(a, 0, transform.position.z);
                 }
-                if (Math.Abs(transform.position.z) >= 130f - HoleRadius / 2f)
+                if (Math.Abs(transform.position.z) >= CommonData.CandyBoundary - HoleRadius / 2f)
                 {
-                    float a = (130f - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
+                    float a = (CommonData.CandyBoundary - HoleRadius / 2f - 0.05f) * transform.position.z / Math.Abs(transform.position.z);
                     transform.position = new Vector3(transform.position.x, 0, a);
                 }
             }
@@ -231,7 +231,7 @@ namespace BlackHole
 
             if (CommonData.GameMode == 1)
             {
-                Invoke("Resurrection", 5f);
+                Invoke("Resurrection", CommonData.ResurrectionTime);
 
             }
 
@@ -262,7 +262,7 @@ namespace BlackHole
             Transform[] objs = transform.GetComponentsInChildren<Transform>();
             for (int i = 0; i < objs.Length; i++)
             {
-                objs[i].gameObject.layer = objs[i].name == "ColliderTrigger" ? 9 : layer;
+                objs[i].gameObject.layer = objs[i].name == "ColliderTrigger" ? LayerMgr.Trigger : layer;
             }
         }
 
@@ -318,7 +318,7 @@ namespace BlackHole
             HoleLevel++;
             CurLevelExp = UpLevelExp;
             SetHole(HoleLevel);
-            MoveSpeed = 10 + (HoleLevel - 1) * 0.5f;
+            MoveSpeed = CommonData.MinMoveSpeed + (HoleLevel - 1) * CommonData.AddMoveSpeed;
 
             // 更新黑洞光环
             if (_trTongzi != null)

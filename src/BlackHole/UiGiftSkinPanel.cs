@@ -108,12 +108,12 @@ namespace BlackHole
         {
             if (state)
             {                
-                HoleDataMgr.UserData.UpdateSkin(16, true);
+                HoleDataMgr.UserData.UpdateSkin(CommonData.WatchAdsSkin, true);
                 
                 UnitySingleton<SceneMgr>.Instance.Record();
                 EventControl.Dispatch(this, "RandomMainBtn");
 
-                EventControl.Dispatch<int>(UnitySingleton<UiManager>.Instance, "Skin_Unlock", 16);
+                EventControl.Dispatch<int>(UnitySingleton<UiManager>.Instance, "Skin_Unlock", CommonData.WatchAdsSkin);
             }
             CloseImmediate();
         }

@@ -101,7 +101,7 @@ namespace BlackHole
         public void RandomEnableActiveBtn()
         {
             UnityExtend.HideAllChild(UiMenuPanel.Tr_BtnsGrid);
-            bool isHasFreeSkin = HoleDataMgr.UserData.IsGetSkin(16);
+            bool isHasFreeSkin = HoleDataMgr.UserData.IsGetSkin(CommonData.WatchAdsSkin);
             
             UiMenuPanel.Btn_Share.gameObject.SetActive(false);
 

@@ -134,7 +134,7 @@ namespace BlackHole
             if (btn.name == "Btn_FreeSkin")
             {
                 Singleton<SDKManager>.Instance.EventID(40002);
-                NewChildPanel<UiGiftSkinPanel>("UI/UiMenu/SecondPanel/UiGiftSkinPanel").Init(CommonData.CurMapId,16, "mingripifu");
+                NewChildPanel<UiGiftSkinPanel>("UI/UiMenu/SecondPanel/UiGiftSkinPanel").Init(CommonData.CurMapId,CommonData.WatchAdsSkin, "mingripifu");
             }
             if (btn.name == "Btn_FreeCoin")
             {
@@ -241,8 +241,8 @@ namespace BlackHole
 
             if (CommonData.ShowShareSkinDialog)
             {
-                EventControl.Dispatch(UnitySingleton<UiManager>.Instance, "Skin_Unlock", 20);
-                HoleDataMgr.UserData.UpdateSkin(20, true);
+                EventControl.Dispatch(UnitySingleton<UiManager>.Instance, "Skin_Unlock", CommonData.ShareGiftSkin);
+                HoleDataMgr.UserData.UpdateSkin(CommonData.ShareGiftSkin, true);
                 UnitySingleton<SceneMgr>.Instance.Record();
                 CommonData.ShowShareSkinDialog = false;
             }
@@ -280,7 +280,7 @@ namespace BlackHole
             {
                 Singleton<AdsManager>.Instance.ShowAds(Singleton<AdsManager>.Instance.adsIos6);
             }
-            if (HoleDataMgr.UserData.ShareGetCoin == 0 && ((int)MultiLanguageMgr.LType == 0) && HoleDataMgr.UserData.Level >= 3 && Singleton<SDKManager>.Instance.HasUserId)
+            if (HoleDataMgr.UserData.ShareGetCoin == 0 && (MultiLanguageMgr.LType == LanguageType.Chinese) && HoleDataMgr.UserData.Level >= 3 && Singleton<SDKManager>.Instance.HasUserId)
             {
                 HttpMgr.Post(CommonData.shareUrl + "query", "uid", Singleton<SDKManager>.Instance.UserId, (str) =>
                 {

@@ -71,9 +71,9 @@ namespace BlackHole
                 }
             }
             if (!_survivalDownTime) return;
-            _downTimer.StartInvokeRepeating(15, 1, () =>
+            _downTimer.StartInvokeRepeating(CommonData.SurvivalModeEndDownTime, 1, () =>
             {
-                float restTime = 15 - _downTimer.CurrentTime;
+                float restTime = CommonData.SurvivalModeEndDownTime - _downTimer.CurrentTime;
                 UiPlayPanel.LabRestTimeTips.gameObject.SetActive(true);
                 UiPlayPanel.LabRestTimeTips.text = restTime + "";
                 AnimMgr.EnlargeAndShrink(UiPlayPanel.LabRestTimeTips.transform, 1.6f, 0.4f);
@@ -90,9 +90,9 @@ namespace BlackHole
             UiPlayPanel.ActivePlayerPanel(true);
 
             if (CommonData.GameMode == 2) return;
-            _downTimer.StartInvokeRepeating(120, 1, () =>
+            _downTimer.StartInvokeRepeating(CommonData.GameEndDownTime, 1, () =>
             {
-                float restTime = 120 - _downTimer.CurrentTime;
+                float restTime = CommonData.GameEndDownTime - _downTimer.CurrentTime;
                 if (Math.Abs(restTime - 60) <= 0)
                 {
                     RestTimeTipsShow(60);

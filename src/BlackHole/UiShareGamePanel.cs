@@ -122,8 +122,8 @@ namespace BlackHole
                 {
                     HoleDataMgr.UserData.ShareGetSkin = 1;
                     //显示皮肤     
-                    EventControl.Dispatch<int>(UnitySingleton<UiManager>.Instance, "Skin_Unlock", 20);
-                    HoleDataMgr.UserData.UpdateSkin(20, true);
+                    EventControl.Dispatch<int>(UnitySingleton<UiManager>.Instance, "Skin_Unlock", CommonData.ShareGiftSkin);
+                    HoleDataMgr.UserData.UpdateSkin(CommonData.ShareGiftSkin, true);
 
                     UnitySingleton<SceneMgr>.Instance.Record();
                 }

@@ -10,7 +10,7 @@ namespace SoulEngine
 
     public class UiLanguage : MonoBehaviour
     {
-        public int key = 0x2711;
+        public int key = 10001;
 
         public void Start()
         {
