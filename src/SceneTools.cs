@@ -121,7 +121,6 @@ public class SceneTools : MonoBehaviour
 				}
 				tx.gameObject.layer = LayerMgr.Building;
 				tx.tag = "building";
-				int index = int.Parse(objName);
 				body.mass = tx.GetComponent<BaseBuilding>().Mass;
 				body.isKinematic = true;
 				body.drag = 1;

@@ -24,10 +24,10 @@ public class UiHoleAdsPanel : UiPanel
     {
         base.Awake();
 
-        Img_Skin = ((Image)UIComponents["Img_Skin"]);
-        Tr_bg = ((Transform)UIComponents["Tr_bg"]);
-        Btn_Using = ((Button)UIComponents["Btn_Using"]);
-        Btn_Pay = ((Button)UIComponents["Btn_Pay"]);
+        Img_Skin = UIComponents["Img_Skin"];
+        Tr_bg = UIComponents["Tr_bg"];
+        Btn_Using = UIComponents["Btn_Using"];
+        Btn_Pay = UIComponents["Btn_Pay"];
 
         EventControl.AddListener<string, bool>(this, "Ads_BigHole", AdsDone);
     }

@@ -53,11 +53,10 @@ public class UiSkinPanel : UiPanel
     {
         if (skinItemList == null || skinItemList.Count <= 0)
         {
-            int index = 0;
             for (int i = 0; i < ConfigMgr.SkinConfig.Count; i++)
             {
                 GameObject parentObj;
-                if (index < 6)
+                if (i < 6)
                 {
                     parentObj = Obj_OwnlGrid;
                 }
@@ -72,7 +71,6 @@ public class UiSkinPanel : UiPanel
                 itemScript.id = int.Parse(ConfigMgr.SkinConfig[i.ToString()][0]);
                 itemScript.Init(this);
                 skinItemList.Add(itemScript);
-                index += 1;
             }
             SetScrollGrid();
         }

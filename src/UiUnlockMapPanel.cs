@@ -27,12 +27,12 @@ public class UiUnlockMapPanel : UiPanel
         Label_Coin = transform.GetTextByName("Label_Coin");
         Lab_desc = transform.GetTextByName("Lab_desc");
 
-        Obj_bg = ((GameObject)UIComponents["Obj_bg"]);
+        Obj_bg = UIComponents["Obj_bg"];
               
-        Obj_green = ((GameObject)UIComponents["Obj_green"]);
-        Obj_grey = ((GameObject)UIComponents["Obj_grey"]);
+        Obj_green = UIComponents["Obj_green"];
+        Obj_grey = UIComponents["Obj_grey"];
 
-        Lab_unlock = ((Text)UIComponents["Lab_unlock"]);
+        Lab_unlock = UIComponents["Lab_unlock"];
     }
     
     public override void Show()

@@ -72,9 +72,8 @@ namespace BlackHole
         public static T LoadPlayer<T>(int layer, int index) where T : BasePlayer
         {
             var sceneCanvas = UnitySingleton<SceneMgr>.Instance.SceneCanvas;
-            T player = null;
             GameObject holeObj = UnityExtend.CreateLocalChild(sceneCanvas, GetHolePrefab(index));
-            player = holeObj.AddComponent<T>();
+            T player = holeObj.AddComponent<T>();
             player.ChangeSkin(index);
 
             if (player.IsTrail)

@@ -24,9 +24,9 @@ namespace BlackHole
         {
             base.Awake();
             
-            Img_Skin = ((Image)UIComponents["Img_Skin"]);
-            Tr_bg = ((Transform)UIComponents["Tr_bg"]);
-            Obj_desc = ((GameObject)UIComponents["Obj_desc"]);
+            Img_Skin = UIComponents["Img_Skin"];
+            Tr_bg = UIComponents["Tr_bg"];
+            Obj_desc = UIComponents["Obj_desc"];
 
             EventControl.AddListener<string, bool>(this, "Ads_GiftSkin", AdsGiftSkinDone);
             EventControl.AddListener<string, bool>(this, "Ads_TryPlaySkin", AdsTryPlaySkinDone);
@@ -42,8 +42,6 @@ namespace BlackHole
             string[] temp = ConfigMgr.SkinConfig[skinId.ToString()];
             GameObject Obj_Skin = Resources.Load<GameObject>("Prefabs/UiSkins/" + temp[7]);
             Img_Skin.sprite = Obj_Skin.GetComponent<Image>().sprite;
-            RectTransform imgRt = Img_Skin.transform.GetComponent<RectTransform>();
-            Sprite sp = Img_Skin.sprite;
             Img_Skin.SetNativeSize();
         }
 

@@ -101,8 +101,7 @@ namespace BlackHole
                 {
                     RestTimeTipsShow(30);
                 }
-                var str = string.Format("<size=50>{0}</size>", TimeStr((int)(restTime / 60)) + ":" + TimeStr((int)(restTime % 60)));
-                UiPlayPanel.LabDownTime.text = str;
+                UiPlayPanel.LabDownTime.text = string.Format("<size=50>{0}</size>", TimeStr((int)(restTime / 60)) + ":" + TimeStr((int)(restTime % 60)));
                 if (restTime <= 10)
                 {
                     UiPlayPanel.LabRestTimeTips.gameObject.SetActive(true);

@@ -54,7 +54,6 @@ namespace BlackHole
         public override void BtnClick(GameObject btn)
         {
             base.BtnClick(btn);
-            bool enabled = btn.name == "Btn_Continue" ? Btn_Continue.enabled : false; ;
             if (btn.name == "Btn_Share")
                 Log.Debug("分享奖励翻倍");
             if (btn.name == "Btn_LookAt")
@@ -143,9 +142,9 @@ namespace BlackHole
                     Transform trans = itemGrids.Find(i + string.Empty);
                     BasePlayer player = PlayerPool.GetPlayers()[i];
                     trans.GetTextByName("LabName").text = player.PlayerName;
-                    (trans.GetTextByName("LabName") as Text).color = player.SkinColor;
-                    (trans.GetTextByName("LabScore") as Text).text = player.Score.ToString();
-                    (trans.GetTextByName("LabScore") as Text).color = player.SkinColor;
+                    trans.GetTextByName("LabName").color = player.SkinColor;
+                    trans.GetTextByName("LabScore").text = player.Score.ToString();
+                    trans.GetTextByName("LabScore").color = player.SkinColor;
 
                     if (player.PlayerName == HoleDataMgr.UserData.UserName)
                     {

@@ -29,14 +29,14 @@ namespace BlackHole
         {
             base.Awake();
 
-            Img_Skin = ((Image)UIComponents["Img_Skin"]);
-            Tr_bg = ((Transform)UIComponents["Tr_bg"]);
+            Img_Skin = UIComponents["Img_Skin"];
+            Tr_bg = UIComponents["Tr_bg"];
             
-            Lab_sure = ((Text)UIComponents["Lab_sure"]);
+            Lab_sure = UIComponents["Lab_sure"];
 
-            Obj_getskin = ((GameObject)UIComponents["Obj_getskin"]);
-            Obj_getcoin = ((GameObject)UIComponents["Obj_getcoin"]);
-            Img_process = ((Image)UIComponents["Img_process"]);
+            Obj_getskin = UIComponents["Obj_getskin"];
+            Obj_getcoin = UIComponents["Obj_getcoin"];
+            Img_process = UIComponents["Img_process"];
 
         }
 

@@ -65,7 +65,6 @@ namespace BlackHole
         public override void BtnClick(GameObject btn)
         {
             base.BtnClick(btn);
-            bool enabled = btn.name == "Btn_Continue" ? Btn_Continue.enabled : false; ;
             if (btn.name == "Btn_LookAt")
             {
                 Singleton<SDKManager>.Instance.Event("tap_double");

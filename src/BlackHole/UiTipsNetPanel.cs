@@ -21,7 +21,7 @@ namespace BlackHole
         {
             base.Awake();
 
-            Lab_Content = ((Text)UIComponents["Lab_Content"]);
+            Lab_Content = UIComponents["Lab_Content"];
         }
 
         public override void Show()

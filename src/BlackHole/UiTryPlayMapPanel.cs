@@ -21,8 +21,8 @@ namespace BlackHole
         {
             base.Awake();
 
-            Tr_bg = ((Transform)UIComponents["Tr_bg"]);
-            Tr_TryMap = ((Transform)UIComponents["Tr_TryMap"]);
+            Tr_bg = UIComponents["Tr_bg"];
+            Tr_TryMap = UIComponents["Tr_TryMap"];
 
             EventControl.AddListener<string, bool>(this, "Ads_TryPlayMap", AdsDone);
         }

@@ -26,11 +26,11 @@ namespace BlackHole
         {
             base.Awake();
 
-            LabLevel = ((Text)UIComponents["Lab_Level"]);
-            LabCurLevel = ((Text)UIComponents["Lab_CurLevel"]);
-            LabNextLevel = ((Text)UIComponents["Lab_NextLevel"]);
+            LabLevel = UIComponents["Lab_Level"];
+            LabCurLevel = UIComponents["Lab_CurLevel"];
+            LabNextLevel = UIComponents["Lab_NextLevel"];
 
-            Tr_content = ((Transform)UIComponents["Tr_content"]);
+            Tr_content = UIComponents["Tr_content"];
         }
 
         public void ShowLevelUp()

@@ -136,7 +136,6 @@ namespace BlackHole
 
         public bool IsGetSkin(int id)
         {
-            bool result = false;
             foreach (UserSkin skin in this.SkinList)
             {
                 if (skin.SkinId == id)
@@ -144,7 +143,7 @@ namespace BlackHole
                     return true;
                 }
             }
-            return result;
+            return false;
         }
 
         public List<int> GetLockSkinList()
@@ -185,7 +184,6 @@ namespace BlackHole
 
         public bool IsBuyCity(int id)
         {
-            bool result = false;
             foreach (UserSkin skin in this.CityList)
             {
                 if (skin.SkinId == id)
@@ -193,7 +191,7 @@ namespace BlackHole
                     return true;
                 }
             }
-            return result;
+            return false;
         }
 
         /// <summary>
