@@ -31,9 +31,9 @@ namespace BlackHole
 
         private void Awake()
         {
-            BoxCollider boxColider = gameObject.GetComponent<BoxCollider>();
-            High = boxColider.size.y;
-            EatedSize = boxColider.size.x < boxColider.size.z ? boxColider.size.x : boxColider.size.z;
+            BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
+            High = boxCollider.size.y;
+            EatedSize = boxCollider.size.x < boxCollider.size.z ? boxCollider.size.x : boxCollider.size.z;
             SetLayer(Layer);
 
             Key = gameObject.name.Substring(0, 4);
@@ -113,10 +113,10 @@ namespace BlackHole
 
         }
 
-        public void Set(Action<BaseBuilding> callback, int playerLay)
+        public void Set(Action<BaseBuilding> callback, int playerLayer)
         {
             EatedAction = callback;
-            CurLayer = playerLay;
+            CurLayer = playerLayer;
         }
 
         public void SetLayer(int layer)
